@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RotateScript : MonoBehaviour
+{
+    public float rotateSpeed;
+    // Update is called once per frame
+    void Update()
+    {
+        transform.Rotate(0,0, -7);
+    }
+}
