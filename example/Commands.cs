@@ -1,0 +1,202 @@
+// The player's commands, one a line: what Unity's input and UI would hand the game, time passing, and the
+// screen printed. "other ..." acts the other online player (a second copy of the game elsewhere) through
+// the Photon stand-in's server side.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using Photon.Pun;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public class Commands
+    {
+        readonly Action<string> print;
+
+        public Commands(Action<string> print) { this.print = print; }
+
+        static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
+
+        public void Execute(string line)
+        {
+            line = line.Trim();
+            if (line == "" || line.StartsWith("#")) return;
+            int space = line.IndexOf(' ');
+            string verb = space < 0 ? line : line.Substring(0, space);
+            string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+            try
+            {
+                switch (verb)
+                {
+                    case "press": Input.Press(rest); Engine.Frame(); break;
+                    case "hold": Input.Hold(rest.Substring(0, rest.LastIndexOf(' ')), Number(rest.Substring(rest.LastIndexOf(' ') + 1))); break;
+                    case "click": Click(rest); break;
+                    case "type": Type(rest); break;
+                    case "select": Select(rest); break;
+                    case "pads": Input.SetJoystickNames(rest == "" ? new string[0] : rest.Split(';')); break;
+                    case "wait": Engine.Run(Number(rest)); break;
+                    case "show": Show(); break;
+                    case "other": Other(rest); break;
+                    case "quit": Application.Quit(); break;
+                    default: print("unknown command: " + verb); break;
+                }
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException)
+            {
+                print("cannot do that: " + line);
+            }
+        }
+
+        static GameObject Named(string name) => Engine.Components<Transform>().Select(t => t.gameObject).FirstOrDefault(o => o.name == name && o.activeInHierarchy);
+
+        // A UI button, slider or dropdown wired to a public method: pressed with Submit down in that frame.
+        void Click(string rest)
+        {
+            var parts = rest.Split(' ', 2);
+            var names = parts[0].Split('.');
+            string argument = parts.Length > 1 ? parts[1] : null;
+            var target = Engine.Components<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == names[0] && c.isActiveAndEnabled);
+            var method = target?.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .FirstOrDefault(m => m.Name == names.Last() && m.GetParameters().Length == (argument == null ? 0 : 1));
+            if (method == null)
+            {
+                print("nothing to click: " + rest);
+                return;
+            }
+            object[] args = null;
+            if (argument != null)
+            {
+                var type = method.GetParameters()[0].ParameterType;
+                args = new[]
+                {
+                    type == typeof(int) ? int.Parse(argument, CultureInfo.InvariantCulture)
+                    : type == typeof(float) ? Number(argument)
+                    : type == typeof(TextMeshProUGUI) ? Named(argument)?.GetComponent<TextMeshProUGUI>()
+                    : (object)argument,
+                };
+            }
+            Input.Press("Submit");
+            Engine.Frame(() => method.Invoke(target, args));
+        }
+
+        // Types into an input field, or moves a slider or dropdown.
+        void Type(string rest)
+        {
+            var parts = rest.Split(' ', 2);
+            var field = Named(parts[0]);
+            string value = parts.Length > 1 ? parts[1] : "";
+            if (field?.GetComponent<TMP_InputField>() is TMP_InputField input) input.text = value;
+            else if (field?.GetComponent<Slider>() is Slider slider) slider.value = Number(value);
+            else if (field?.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown)
+                dropdown.value = int.TryParse(value, out var index) ? index : dropdown.options.FindIndex(o => o.text == value);
+            else print("no field " + parts[0]);
+        }
+
+        // Moves the UI selection, as the arrows do on a menu, with what the scene wires to the selection.
+        void Select(string name)
+        {
+            var selected = Named(name);
+            if (selected == null)
+            {
+                print("nothing to select: " + name);
+                return;
+            }
+            Engine.Frame(() =>
+            {
+                UnityEngine.EventSystems.EventSystem.current?.SetSelectedGameObject(selected);
+                if (Kit.OnSelect.TryGetValue(selected, out var onSelect)) onSelect();
+            });
+        }
+
+        void Show()
+        {
+            print("scene " + Engine.SceneName + (Time.timeScale == 0 ? " (time stopped)" : ""));
+            foreach (var root in Engine.Components<Transform>().Where(t => t.parent == null))
+                Show(root.gameObject, 1);
+        }
+
+        void Show(GameObject go, int depth)
+        {
+            if (!go.activeInHierarchy) return;
+            string line = Describe(go, out bool descend);
+            if (line != null) print(new string(' ', depth * 2) + line);
+            if (!descend) return;
+            for (int i = 0; i < go.transform.childCount; i++)
+                Show(go.transform.GetChild(i).gameObject, line != null ? depth + 1 : depth);
+        }
+
+        static string Describe(GameObject go, out bool descend)
+        {
+            descend = false;
+            if (go.GetComponent<PlayerController>() != null)
+                return go.tag + " " + go.GetComponent<PlayerCharacteristics>().characterName + ": " + go.GetComponent<Animator>().CurrentState;
+            if (go.GetComponent<Button>() is Button button)
+                return "button \"" + button.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text + "\"" + (button.interactable ? "" : " (off)");
+            if (go.tag.EndsWith("Health") || go.tag.EndsWith("SuperBar"))
+                return go.tag + " " + Math.Round(go.transform.localScale.x * 100) + "%";
+            if (go.GetComponent<Player2Select>() is Player2Select cursor)
+                return "player 2 cursor: " + cursor.characterButtons[cursor.currentRow * 7 + cursor.currentCol].name;
+            descend = true;
+            if (go.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI text) return go.name + ": \"" + text.text + "\"";
+            if (go.GetComponent<TMP_InputField>() is TMP_InputField input) return go.name + ": input \"" + input.text + "\"";
+            if (go.GetComponent<Slider>() is Slider slider) return go.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture);
+            if (go.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown)
+                return go.name + ": \"" + (dropdown.options.Count > 0 ? dropdown.options[dropdown.value].text : "") + "\"";
+            if (go.GetComponent<AudioSource>() is AudioSource audio && audio.isPlaying) return go.name + " plays \"" + audio.clip?.name + "\"";
+            if (Kit.Panels.Contains(go)) return "panel " + go.name;
+            return null;
+        }
+
+        // The other online player's part, as it reaches us through the cloud.
+        void Other(string rest)
+        {
+            var parts = rest.Split(' ', 2);
+            string argument = parts.Length > 1 ? parts[1] : "";
+            switch (parts[0])
+            {
+                case "open": PhotonCloud.OpenRoom(argument); break;
+                case "join": PhotonCloud.JoinOurRoom(argument); break;
+                case "leave": PhotonCloud.LeaveOurRoom(); break;
+                case "drop": PhotonCloud.Drop(); break;
+                case "stage": PhotonCloud.LoadLevel(argument); break;
+                case "spawn": Spawn(int.Parse(argument, CultureInfo.InvariantCulture)); break;
+                case "hit": Hit(argument); break;
+                case "rpc":
+                    var rpc = argument.Split(' ');
+                    var view = View(rpc[0]);
+                    if (view == null) print("no view " + rpc[0]);
+                    else PhotonCloud.Rpc(view, rpc[1], rpc.Skip(2).Cast<object>().ToArray());
+                    break;
+                default: print("unknown: other " + parts[0]); break;
+            }
+            Engine.Frame();
+        }
+
+        // The other player's view of that name: its own objects first, then the scene's.
+        static PhotonView View(string name) =>
+            Engine.Components<PhotonView>().Where(v => v.name == name && v.Owner == PhotonCloud.Other)
+                .Concat(Engine.Components<PhotonView>().Where(v => v.name == name && v.Owner == null)).FirstOrDefault();
+
+        // Its fighter at its start point, tagged by its own RPC.
+        static void Spawn(int character)
+        {
+            string side = PhotonLobby.IamTheServer ? "2" : "1";
+            var start = GameObject.FindGameObjectWithTag("P" + side + "StartPoint").transform.position;
+            var fighter = PhotonCloud.Spawn(Fighters.Prefabs[character].name, start, Quaternion.identity);
+            PhotonCloud.Rpc(fighter.GetComponent<PhotonView>(), "SetPlayer" + side + "TagOnline");
+        }
+
+        // Its hitbox touched our fighter on its machine: the RPCs that its copy sends for a landed hit.
+        static void Hit(string box)
+        {
+            var view = View(box);
+            foreach (var rpc in new[] { "SetConfigurations", "HitBoxHitTheOpponent", "TakeDamage", "PlayOpponentHitAnimation", "CallHitSound" })
+                PhotonCloud.Rpc(view, rpc);
+            string ours = PhotonLobby.IamTheServer ? "P1Health" : "P2Health";
+            if (GameObject.FindGameObjectWithTag(ours).transform.localScale.x == 0) PhotonCloud.Rpc(view, "RoundCheckInformations");
+        }
+    }
+}
