@@ -122,7 +122,7 @@ namespace Example
         {
             if (!go.activeInHierarchy) return;
             string line = Describe(go, out bool descend);
-            if (line != null) print(new string(' ', depth * 2) + line);
+            if (line != null) print(new string(' ', depth * 2) + line.Replace("\n", " | "));
             if (!descend) return;
             for (int i = 0; i < go.transform.childCount; i++)
                 Show(go.transform.GetChild(i).gameObject, line != null ? depth + 1 : depth);
@@ -138,14 +138,14 @@ namespace Example
             if (go.tag.EndsWith("Health") || go.tag.EndsWith("SuperBar"))
                 return go.tag + " " + Math.Round(go.transform.localScale.x * 100) + "%";
             if (go.GetComponent<Player2Select>() is Player2Select cursor)
-                return "player 2 cursor: " + cursor.characterButtons[cursor.currentRow * 7 + cursor.currentCol].name;
+                return !Menu.pvp ? null : "player 2 cursor: " + cursor.characterButtons[cursor.currentRow * 7 + cursor.currentCol].name;
             descend = true;
             if (go.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI text) return go.name + ": \"" + text.text + "\"";
             if (go.GetComponent<TMP_InputField>() is TMP_InputField input) return go.name + ": input \"" + input.text + "\"";
             if (go.GetComponent<Slider>() is Slider slider) return go.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture);
             if (go.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown)
                 return go.name + ": \"" + (dropdown.options.Count > 0 ? dropdown.options[dropdown.value].text : "") + "\"";
-            if (go.GetComponent<AudioSource>() is AudioSource audio && audio.isPlaying) return go.name + " plays \"" + audio.clip?.name + "\"";
+            if (go.GetComponent<AudioSource>() is AudioSource audio && audio.isPlaying) return go.name + " plays \"" + audio.clip?.name + "\"" + (audio.volume < 1 ? " at " + Math.Round(audio.volume * 100) + "%" : "");
             if (Kit.Panels.Contains(go)) return "panel " + go.name;
             return null;
         }

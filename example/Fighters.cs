@@ -10,7 +10,7 @@ using static Example.Kit;
 
 namespace Example
 {
-    static class Fighters
+    public static class Fighters
     {
         public record Character(string name, string style, string age, string height, string weight, string history);
 

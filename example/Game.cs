@@ -19,6 +19,7 @@ namespace Example
             foreach (var stage in Stages.Names.Append(Stages.Training).Append(Stages.Final))
                 Engine.RegisterScene(stage, Kit.Scene(Stages.Build));
             Engine.Start("Start Scene");
+            Engine.Frame();
         }
     }
 }

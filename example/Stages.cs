@@ -12,7 +12,7 @@ using static Example.Kit;
 
 namespace Example
 {
-    static class Stages
+    public static class Stages
     {
         public static readonly string[] Names = { "Dojo", "Harbor", "Temple", "Rooftop", "Subway", "Desert", "Forest", "Factory", "Palace", "Arena", "Beach", "Canyon" };
         public static readonly string[] ArcadeNames = Names.Take(10).ToArray();
@@ -142,8 +142,8 @@ namespace Example
             tutorial.instructionTextBackground = Panel("instructionTextBackground", true);
             tutorial.currentInstructionText = Label("currentInstructionText", "", parent: tutorial.instructionTextBackground.transform);
             tutorial.currentInstructionNumberText = Label("currentInstructionNumberText", "");
-            tutorial.nextTuturialButton = Button("nextTuturialButton", canvas, "Next");
-            tutorial.prevTuturialButton = Button("prevTuturialButton", canvas, "Previous");
+            tutorial.nextTuturialButton = Button("nextTuturialButton", tutorial.instructionTextBackground.transform, "Next");
+            tutorial.prevTuturialButton = Button("prevTuturialButton", tutorial.instructionTextBackground.transform, "Previous");
 
             Obj("TrainingMode").Add<TrainingMode>(m =>
             {

@@ -14,6 +14,16 @@ namespace Tests
 {
     public abstract class Harness : IDisposable
     {
+        // The game's static fields as a new process has them.
+        static readonly List<(FieldInfo field, object value)> statics = typeof(Menu).Assembly.GetTypes()
+            .Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t =>
+            {
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly);
+            })
+            .Select(f => (f, f.GetValue(null) is Array a ? a.Clone() : f.GetValue(null))).ToList();
+
         protected readonly string prefsFile = Path.GetTempFileName();
         protected readonly List<string> screen = new List<string>();
         Commands commands;
@@ -28,12 +38,7 @@ namespace Tests
         protected void Start()
         {
             Engine.Reset();
-            foreach (var type in typeof(Menu).Assembly.GetTypes())
-            {
-                foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-                type.TypeInitializer?.Invoke(null, null);
-            }
+            foreach (var (field, value) in statics) field.SetValue(null, value is Array a ? a.Clone() : value);
             UnityEngine.Random.InitState(1);
             Game.Boot(prefsFile, null);
             commands = new Commands(screen.Add);
