@@ -147,6 +147,7 @@ namespace Example
                 return go.name + ": \"" + (dropdown.options.Count > 0 ? dropdown.options[dropdown.value].text : "") + "\"";
             if (go.GetComponent<AudioSource>() is AudioSource audio && audio.isPlaying) return go.name + " plays \"" + audio.clip?.name + "\"" + (audio.volume < 1 ? " at " + Math.Round(audio.volume * 100) + "%" : "");
             if (Kit.Panels.Contains(go)) return "panel " + go.name;
+            if (go.name.Contains("VictoryPoint")) return go.name + " (round won)";
             return null;
         }
 

@@ -49,7 +49,9 @@ namespace Example
         // States in which the fighter lies on the ground: its hips come down to the floor.
         static readonly string[] Falls = { "HeavyHit1", "HeavyHit2", "AirHit", "AirHit1", "AirHit2", "ComboBreakHit", "SuperConfirmHit", "LowHit4" };
 
-        // Each attack: its name in HitBoxManager, the hit it gives, its damage, its height, its tutorial ID.
+        // Each attack: its name in HitBoxManager, the hit it gives, its damage, its height, its tutorial ID, the
+        // tag of a low or an overhead attack, its hitboxes (a launcher has one: its AirHit on a fighter that is
+        // already reeling is a combo break).
         record Attack(string field, string hit, float damage, float height, int tutorialId, string tag = "Untagged", int boxes = 1);
 
         static readonly Attack[] Attacks =
@@ -59,13 +61,13 @@ namespace Example
             new("crouchPunch", "LowHit3", 0.07f, 0.6f, 5), new("crouchKick", "LowHit4", 0.08f, 0.3f, 6, "LowAttackBox"),
             new("punch1", "Hit1", 0.05f, 1.4f, 7), new("punch2", "Hit2", 0.05f, 1.4f, 8, boxes: 2), new("punch3", "Hit3", 0.06f, 1.4f, 9),
             new("punch4", "HeavyHit1", 0.1f, 1.4f, 10), new("kick1", "Hit4", 0.07f, 1.0f, 11), new("kick2", "HeavyHit2", 0.1f, 1.0f, 12),
-            new("specialMove1", "Hit5", 0.03f, 1.2f, 13, boxes: 5), new("specialMove2", "AirHit", 0.03f, 1.6f, 14, boxes: 5),
+            new("specialMove1", "Hit5", 0.03f, 1.2f, 13, boxes: 5), new("specialMove2", "AirHit", 0.08f, 1.6f, 14),
             new("specialMove3", "HeavyHit1", 0.03f, 1.2f, 15, boxes: 5), new("specialMove4", "Hit6", 0.03f, 1.2f, 16, boxes: 5),
-            new("specialMove5", "AirHit", 0.03f, 1.6f, 17, boxes: 5), new("specialMove6", "HeavyHit2", 0.03f, 1.6f, 18, "UpAttackBox", 5),
-            new("specialMove7", "Hit5", 0.03f, 1.0f, 19, boxes: 5), new("specialMove8", "AirHit", 0.03f, 1.6f, 20, boxes: 5),
-            new("specialMove9", "HeavyHit1", 0.03f, 1.6f, 21, "UpAttackBox", 5), new("specialMove10", "Hit6", 0.03f, 1.0f, 22, boxes: 5),
-            new("specialMove11", "AirHit", 0.03f, 1.6f, 23, boxes: 5), new("specialMove12", "HeavyHit2", 0.03f, 1.0f, 24, boxes: 5),
-            new("finishUp", "AirHit", 0.03f, 1.6f, 25, boxes: 5), new("finishDown", "HeavyHit2", 0.03f, 1.0f, 26, boxes: 5),
+            new("specialMove5", "AirHit", 0.08f, 1.6f, 17), new("specialMove6", "HeavyHit2", 0.03f, 1.0f, 18, "UpAttackBox", 5),
+            new("specialMove7", "Hit5", 0.03f, 1.0f, 19, boxes: 5), new("specialMove8", "AirHit", 0.08f, 1.6f, 20),
+            new("specialMove9", "HeavyHit1", 0.03f, 1.0f, 21, "UpAttackBox", 5), new("specialMove10", "Hit6", 0.03f, 1.0f, 22, boxes: 5),
+            new("specialMove11", "AirHit", 0.08f, 1.6f, 23), new("specialMove12", "HeavyHit2", 0.03f, 1.0f, 24, boxes: 5),
+            new("finishUp", "AirHit", 0.08f, 1.6f, 25), new("finishDown", "HeavyHit2", 0.03f, 1.0f, 26, boxes: 5),
             new("flyingKick", "HeavyHit1", 0.1f, 1.2f, 27), new("flyingPunch", "HeavyHit1", 0.1f, 1.4f, 28),
             new("super", "SuperHit", 0.1f, 1.2f, 29), new("superAttack", "Hit3", 0.04f, 1.2f, 0, boxes: 5),
             new("superConfirm", "SuperConfirmHit", 0.2f, 1.2f, 0), new("throw", "ThrowReaction", 0.08f, 1.2f, 30),
@@ -170,13 +172,14 @@ namespace Example
             boxes.crouchBox = Body("crouchBox", 0.6f, new Vector3(0.6f, 1.2f, 0.6f), false).gameObject;
             boxes.lowBox = Body("lowBox", 0.25f, new Vector3(1.2f, 0.5f, 0.6f), false).gameObject;
 
-            // hitboxes two levels under the root, each appearing a moment into its attack
+            // hitboxes two levels under the root, each appearing a moment into its attack; the attack's state
+            // outlasts its move lock by 0.2 s, the window for the next hit of a combo
             var hitboxes = Obj("Hitboxes", t).transform;
             foreach (var attack in Attacks)
             {
-                float moveTime = 0.3f + 0.1f * attack.boxes, boxTime = 0.15f;
+                const float moveTime = 0.4f, boxTime = 0.15f;
                 Set(boxes, attack.field + "Time", moveTime);
-                animator.SetLength(attack.field == "throw" ? "ThrowAttempt" : char.ToUpper(attack.field[0]) + attack.field.Substring(1), moveTime + 0.1f);
+                animator.SetLength(attack.field == "throw" ? "ThrowAttempt" : char.ToUpper(attack.field[0]) + attack.field.Substring(1), moveTime + 0.2f);
                 for (int n = 1; n <= attack.boxes; n++)
                 {
                     string suffix = n == 1 ? "" : n.ToString();
@@ -190,7 +193,7 @@ namespace Example
                     });
                     box.Add<PhotonView>();
                     Set(boxes, attack.field + "Box" + suffix, box);
-                    Set(boxes, attack.field + "BoxTime" + suffix, boxTime + 0.1f * (n - 1));
+                    Set(boxes, attack.field + "BoxTime" + suffix, boxTime + 0.05f * (n - 1));
                 }
             }
 

@@ -50,7 +50,7 @@ namespace Example
             round.maxRoundTaime = 60;
             round.timeText = Label("timeText", "60");
             round.milisecondsText = Label("milisecondsText", "00");
-            GameObject[] Points(string name) => Enumerable.Range(1, 5).Select(i => Panel(name + i)).ToArray();
+            GameObject[] Points(string name) => Enumerable.Range(1, 5).Select(i => Obj(name + i, canvas, false)).ToArray();
             round.p1Points = Points("p1Point");
             round.p1VictoryPoints = Points("p1VictoryPoint");
             round.p2Points = Points("p2Point");
@@ -108,8 +108,8 @@ namespace Example
             round.player1YouText = Label("player1YouText", "You");
             round.player2YouText = Label("player2YouText", "You");
             var faces = Fighters.Prefabs.Select(p => p.name).Append(Fighters.Maniquin.name).ToArray();
-            round.player1Images = faces.Select(f => Panel("p1Image " + f)).ToArray();
-            round.player2Images = faces.Select(f => Panel("p2Image " + f)).ToArray();
+            round.player1Images = faces.Select(f => Obj("p1Image " + f, canvas, false)).ToArray();
+            round.player2Images = faces.Select(f => Obj("p2Image " + f, canvas, false)).ToArray();
 
             var lobby = Obj("InGamePhotonLobby").Add<InGamePhotonLobby>();
             lobby.opponentStatusText = Label("opponentStatusText", "");

@@ -67,5 +67,37 @@ namespace Tests
         protected static bool Active(string name) => Engine.Components<Transform>().Any(t => t.name == name && t.gameObject.activeInHierarchy);
 
         protected static T Script<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+
+        protected static GameObject P1 => GameObject.FindGameObjectWithTag("Player1");
+        protected static GameObject P2 => GameObject.FindGameObjectWithTag("Player2");
+        protected static string State(GameObject fighter) => fighter.GetComponent<Animator>().CurrentState;
+        protected static float Bar(string tag) => GameObject.FindGameObjectWithTag(tag).transform.localScale.x;
+        protected static void SetBar(string tag, float x) => GameObject.FindGameObjectWithTag(tag).transform.localScale = new Vector3(x, 1, 1);
+
+        // Quick match against the CPU on the first stage.
+        protected void QuickMatch(int player1, int player2, string difficulty = "3") =>
+            Do("press Submit", "click Menu.MainMenuToOffline", "click Menu.OfflineToVSBattle", "click Menu.VSBattleToDifficult",
+                "click Menu.SetDifficult " + difficulty, "click CharacterSelect.SelectCharacter " + player1,
+                "click CharacterSelect.SelectCharacter " + player2, "click StageSelect.LoadStage 0");
+
+        // Player versus player with two pads; player 2 picks the character under its cursor (5).
+        protected void PlayerVersusPlayer(int player1, string pads = "XBOX 360 For Windows;XBOX 360 For Windows") =>
+            Do("pads " + pads, "press Submit", "click Menu.MainMenuToOffline", "click Menu.OfflineToVSBattle",
+                "click Menu.VSBattleToPVPCharacterSelect", "press Joy2-button 0", "click CharacterSelect.SelectCharacter " + player1, "click StageSelect.LoadStage 0");
+
+        protected void Training(int player1, bool tutorial = false) =>
+            Do("press Submit", "click Menu.MainMenuToTrainingModes",
+                tutorial ? "click Menu.TrainingModesToTuturialTraingCharacterSelect" : "click Menu.TrainingModesToFreeTraingCharacterSelect",
+                "click CharacterSelect.SelectCharacter " + player1);
+
+        // Runs frames until the fighters may act in the next one (after the end of a round, until the next).
+        protected void UntilFight()
+        {
+            for (int i = 0; i < 300 && RoundManager.playersMove; i++) Engine.Frame();
+            for (int i = 0; i < 1500 && !RoundManager.playersMove; i++) Engine.Frame();
+            Assert.True(RoundManager.playersMove);
+        }
+
+        protected static bool Heard(GameObject source, string clip) => source.GetComponent<AudioSource>().oneShots.Any(c => c.name == clip);
     }
 }

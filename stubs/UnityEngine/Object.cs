@@ -143,6 +143,7 @@ namespace UnityEngine
         internal double resumeAt = -1;
         internal Coroutine waitingFor;
         internal int stepFrame;
+        internal long order;
         internal bool done;
     }
 

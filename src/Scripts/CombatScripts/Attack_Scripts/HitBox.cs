@@ -674,11 +674,11 @@ public class HitBox : MonoBehaviour
         {
             if (Menu.isOffline)
             {
-                InstatieteHitParticle2();
+                InstatieteHitParticle3();
             }
             else
             {
-                photonView.RPC("InstatieteHitParticle2", RpcTarget.All);
+                photonView.RPC("InstatieteHitParticle3", RpcTarget.All);
             }
         }
     }
