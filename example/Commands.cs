@@ -135,6 +135,7 @@ namespace Example
                 return go.tag + " " + go.GetComponent<PlayerCharacteristics>().characterName + ": " + go.GetComponent<Animator>().CurrentState;
             if (go.GetComponent<Button>() is Button button)
                 return "button \"" + button.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text + "\"" + (button.interactable ? "" : " (off)");
+            if (go.tag.EndsWith("SuperHealth")) return go.tag + " (super ready)";
             if (go.tag.EndsWith("Health") || go.tag.EndsWith("SuperBar"))
                 return go.tag + " " + Math.Round(go.transform.localScale.x * 100) + "%";
             if (go.GetComponent<Player2Select>() is Player2Select cursor)

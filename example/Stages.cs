@@ -61,7 +61,6 @@ namespace Example
             round.blackPanel = Panel("blackPanel");
             round.offlinePlayAgainPanel = Panel("offlinePlayAgainPanel");
             Button("Play Again", round.offlinePlayAgainPanel.transform);
-            Button("Back To Menu", round.offlinePlayAgainPanel.transform);
             round.onlinePlayAgainPanel = Panel("onlinePlayAgainPanel");
             var onlinePlayAgainButton = Button("onlinePlayAgainButton", round.onlinePlayAgainPanel.transform, "Play Again");
             Button("Search Other Opponent", round.onlinePlayAgainPanel.transform);
@@ -123,8 +122,11 @@ namespace Example
             Button("Resume", pause.menuPausePanel.transform);
             pause.backToCharacterSelectButton = Button("backToCharacterSelectButton", pause.menuPausePanel.transform, "Character Select");
             Button("Main Menu", pause.menuPausePanel.transform);
+            pause.arcadeBackToCharacterSelectButton = Button("arcadeBackToCharacterSelectButton", round.offlinePlayAgainPanel.transform, "Character Select");
+            Button("Main Menu", round.offlinePlayAgainPanel.transform);
             pause.tuturialModeMenuPausePanel = Panel("tuturialModeMenuPausePanel");
-            pause.arcadeBackToCharacterSelectButton = Button("arcadeBackToCharacterSelectButton", pause.tuturialModeMenuPausePanel.transform, "Character Select");
+            Button("Resume", pause.tuturialModeMenuPausePanel.transform);
+            Button("Main Menu", pause.tuturialModeMenuPausePanel.transform);
             pause.offlinePlayAgainPanel = round.offlinePlayAgainPanel;
             pause.onlinePlayAgainPanel = round.onlinePlayAgainPanel;
             pause.confirmBackToMainMenuPanel = Panel("confirmBackToMainMenuPanel");
@@ -142,8 +144,8 @@ namespace Example
             tutorial.instructionTextBackground = Panel("instructionTextBackground", true);
             tutorial.currentInstructionText = Label("currentInstructionText", "", parent: tutorial.instructionTextBackground.transform);
             tutorial.currentInstructionNumberText = Label("currentInstructionNumberText", "");
-            tutorial.nextTuturialButton = Button("nextTuturialButton", tutorial.instructionTextBackground.transform, "Next");
-            tutorial.prevTuturialButton = Button("prevTuturialButton", tutorial.instructionTextBackground.transform, "Previous");
+            tutorial.nextTuturialButton = Button("nextTuturialButton", pause.tuturialModeMenuPausePanel.transform, "Next");
+            tutorial.prevTuturialButton = Button("prevTuturialButton", pause.tuturialModeMenuPausePanel.transform, "Previous");
 
             Obj("TrainingMode").Add<TrainingMode>(m =>
             {
