@@ -66,6 +66,11 @@ namespace Example
                 print("nothing to click: " + rest);
                 return;
             }
+            if (Kit.Wired.TryGetValue(parts[0], out var buttons) && !buttons.Any(b => b.interactable && b.gameObject.activeInHierarchy))
+            {
+                print("that button is off or not on screen: " + rest);
+                return;
+            }
             object[] args = null;
             if (argument != null)
             {
@@ -82,7 +87,7 @@ namespace Example
             Engine.Frame(() => method.Invoke(target, args));
         }
 
-        // Types into an input field, or moves a slider or dropdown.
+        // Types into an input field, or moves a slider or dropdown, over a frame.
         void Type(string rest)
         {
             var parts = rest.Split(' ', 2);
@@ -92,7 +97,12 @@ namespace Example
             else if (field?.GetComponent<Slider>() is Slider slider) slider.value = Number(value);
             else if (field?.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown)
                 dropdown.value = int.TryParse(value, out var index) ? index : dropdown.options.FindIndex(o => o.text == value);
-            else print("no field " + parts[0]);
+            else
+            {
+                print("no field " + parts[0]);
+                return;
+            }
+            Engine.Frame();
         }
 
         // Moves the UI selection, as the arrows do on a menu, with what the scene wires to the selection.

@@ -13,6 +13,9 @@ namespace Example
         // What the scene wires to a UI element's selection (Unity's EventTrigger "Select").
         public static readonly Dictionary<GameObject, Action> OnSelect = new Dictionary<GameObject, Action>();
 
+        // The buttons that the scene wires to a method ("Component.Method"), where the game turns them off.
+        public static readonly Dictionary<string, List<Button>> Wired = new Dictionary<string, List<Button>>();
+
         // The scene's panels, for "show".
         public static readonly HashSet<GameObject> Panels = new HashSet<GameObject>();
 
@@ -21,6 +24,7 @@ namespace Example
         {
             OnSelect.Clear();
             Panels.Clear();
+            Wired.Clear();
             build();
         };
 
@@ -56,11 +60,16 @@ namespace Example
         public static TextMeshProUGUI Text(string name, Transform parent, string text, bool active = true, string tag = null) =>
             Obj(name, parent, active, tag).Add<TextMeshProUGUI>(t => t.text = text);
 
-        // A button with its label.
-        public static Button Button(string name, Transform parent, string label = null)
+        // A button with its label, and the method that its click calls if the game may turn it off.
+        public static Button Button(string name, Transform parent, string label = null, string onClick = null)
         {
             var button = Obj(name, parent).Add<Button>();
             Text(name + " Label", button.transform, label ?? name);
+            if (onClick != null)
+            {
+                if (!Wired.TryGetValue(onClick, out var list)) Wired[onClick] = list = new List<Button>();
+                list.Add(button);
+            }
             return button;
         }
 

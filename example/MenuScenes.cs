@@ -116,7 +116,7 @@ namespace Example
             var nameInput = Obj("PlayerNameInput").Add<PlayerNameInput>();
             nameInput.nameInputPanel = menu.nameInputPanel;
             nameInput.nameInputField = Obj("nameInputField", menu.nameInputPanel.transform).Add<TMP_InputField>();
-            nameInput.continueButton = Button("continueButton", menu.nameInputPanel.transform, "Continue");
+            nameInput.continueButton = Button("continueButton", menu.nameInputPanel.transform, "Continue", "PlayerNameInput.SavePlayerName");
             menu.findOpponentPanel = nameInput.findOpponentPanel = Panel("findOpponentPanel", menu.onlinePanel.transform);
             Button("Find Opponent", menu.findOpponentPanel.transform);
             menu.waitingForOpponentPanel = Panel("waitingForOpponentPanel", menu.onlinePanel.transform);

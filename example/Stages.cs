@@ -60,10 +60,11 @@ namespace Example
             round.superConfirmPanel = Panel("superConfirmPanel");
             round.blackPanel = Panel("blackPanel");
             round.offlinePlayAgainPanel = Panel("offlinePlayAgainPanel");
-            Button("Play Again", round.offlinePlayAgainPanel.transform);
+            Button("Play Again", round.offlinePlayAgainPanel.transform, onClick: "RoundManager.CallPlayAgain");
             round.onlinePlayAgainPanel = Panel("onlinePlayAgainPanel");
-            var onlinePlayAgainButton = Button("onlinePlayAgainButton", round.onlinePlayAgainPanel.transform, "Play Again");
+            var onlinePlayAgainButton = Button("onlinePlayAgainButton", round.onlinePlayAgainPanel.transform, "Play Again", "RoundManager.CallPlayAgain");
             Button("Search Other Opponent", round.onlinePlayAgainPanel.transform);
+            Button("Main Menu", round.onlinePlayAgainPanel.transform);
             round.onlineWaitingPanel = Panel("onlineWaitingPanel");
             Label("waitingText", "Waiting For Opponent", parent: round.onlineWaitingPanel.transform);
 
@@ -120,9 +121,9 @@ namespace Example
             var pause = Obj("MenuPause").Add<MenuPause>();
             pause.menuPausePanel = Panel("menuPausePanel");
             Button("Resume", pause.menuPausePanel.transform);
-            pause.backToCharacterSelectButton = Button("backToCharacterSelectButton", pause.menuPausePanel.transform, "Character Select");
+            pause.backToCharacterSelectButton = Button("backToCharacterSelectButton", pause.menuPausePanel.transform, "Character Select", "MenuPause.BackToCharacterSelect");
             Button("Main Menu", pause.menuPausePanel.transform);
-            pause.arcadeBackToCharacterSelectButton = Button("arcadeBackToCharacterSelectButton", round.offlinePlayAgainPanel.transform, "Character Select");
+            pause.arcadeBackToCharacterSelectButton = Button("arcadeBackToCharacterSelectButton", round.offlinePlayAgainPanel.transform, "Character Select", "MenuPause.BackToCharacterSelect");
             Button("Main Menu", round.offlinePlayAgainPanel.transform);
             pause.tuturialModeMenuPausePanel = Panel("tuturialModeMenuPausePanel");
             Button("Resume", pause.tuturialModeMenuPausePanel.transform);
@@ -144,8 +145,8 @@ namespace Example
             tutorial.instructionTextBackground = Panel("instructionTextBackground", true);
             tutorial.currentInstructionText = Label("currentInstructionText", "", parent: tutorial.instructionTextBackground.transform);
             tutorial.currentInstructionNumberText = Label("currentInstructionNumberText", "");
-            tutorial.nextTuturialButton = Button("nextTuturialButton", pause.tuturialModeMenuPausePanel.transform, "Next");
-            tutorial.prevTuturialButton = Button("prevTuturialButton", pause.tuturialModeMenuPausePanel.transform, "Previous");
+            tutorial.nextTuturialButton = Button("nextTuturialButton", pause.tuturialModeMenuPausePanel.transform, "Next", "TuturialMode.CallNextTuturial");
+            tutorial.prevTuturialButton = Button("prevTuturialButton", pause.tuturialModeMenuPausePanel.transform, "Previous", "TuturialMode.PrevTuturial");
 
             Obj("TrainingMode").Add<TrainingMode>(m =>
             {

@@ -113,19 +113,22 @@ namespace Tests
             Do("wait 1");
             Assert.Equal("Tuturial: 2/30", Text("currentInstructionNumberText").text);
 
+            Do("press Cancel2", "click TuturialMode.CallNextTuturial");
+            Assert.Contains("that button is off", screen.Last());
+            Do("press Cancel2");
             UntilFight();
             Do("press Cancel2");
             Assert.True(Active("tuturialModeMenuPausePanel"));
-            Do("click TuturialMode.CallNextTuturial", "click TuturialMode.CallNextTuturial");
-            Assert.Equal("Hold ↓ + LK -- Crouch Light Kick --", Text("currentInstructionText").text);
+            Do("click TuturialMode.CallNextTuturial");
+            Assert.Equal("Hold ↓ + LP -- Crouch Light Punch --", Text("currentInstructionText").text);
             Assert.Equal(1, Time.timeScale);
             UntilFight();
-            Do("wait 2.1");
-            Assert.Equal("Block", State(P2));
             Do("press Cancel2", "click TuturialMode.PrevTuturial");
-            Assert.Equal("Tuturial: 3/30", Text("currentInstructionNumberText").text);
+            Assert.Equal("Tuturial: 2/30", Text("currentInstructionNumberText").text);
 
-            for (int i = 3; i < 30; i++) Do("click TuturialMode.CallNextTuturial");
+            TuturialMode.currentAttackID = 29;
+            UntilFight();
+            Do("press Cancel2", "click TuturialMode.CallNextTuturial");
             Assert.Equal("Press Throw Button -- Throw --", Text("currentInstructionText").text);
             UntilFight();
             Do("press L", "wait 4.5");
@@ -137,18 +140,21 @@ namespace Tests
         }
 
         [Fact]
-        public void TutorialManiquinCrouchBlocksAndTheSuperLessonGivesALowHealth()
+        public void TutorialManiquinBlocksWhereToldAndTheSuperLessonGivesALowHealth()
         {
             Training(0, tutorial: true);
-            UntilFight();
-            Do("press Cancel2");
-            for (int i = 1; i < 17; i++) Do("click TuturialMode.CallNextTuturial");
-            Do("wait 2.5", "press Cancel2", "click TuturialMode.CallNextTuturial");
-            UntilFight();
-            Do("wait 2.1");
-            Assert.Equal("CrouchBlock", State(P2));
-            Do("press Cancel2");
-            for (int i = 18; i < 29; i++) Do("click TuturialMode.CallNextTuturial");
+            foreach (var (instruction, block) in new[] { (4, "Block"), (18, "CrouchBlock") })
+            {
+                TuturialMode.currentAttackID = instruction - 1;
+                UntilFight();
+                Do("press Cancel2", "click TuturialMode.CallNextTuturial");
+                UntilFight();
+                Assert.Equal("Idle", State(P2));
+                Do("wait 2.1");
+                Assert.Equal(block, State(P2));
+            }
+            TuturialMode.currentAttackID = 28;
+            Do("press Cancel2", "click TuturialMode.CallNextTuturial");
             UntilFight();
             Assert.Equal(0.25f, Bar("P1Health"));
             Assert.Equal(1f, Bar("P1SuperBar"));

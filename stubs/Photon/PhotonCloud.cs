@@ -55,8 +55,10 @@ namespace Photon.Pun
         public static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation) =>
             PhotonNetwork.InstantiateFor(Other, Resources.Load<GameObject>(prefabName), position, rotation);
 
-        // An RPC that the other player sent for All.
-        public static void Rpc(PhotonView view, string methodName, params object[] parameters) => view.RPC(methodName, RpcTarget.All, parameters);
+        // An RPC that the other player sent for All; what it throws here is logged, as when the network
+        // delivers it.
+        public static void Rpc(PhotonView view, string methodName, params object[] parameters) =>
+            Engine.Guard(() => view.RPC(methodName, RpcTarget.All, parameters));
 
         // The connection to the cloud is lost.
         public static void Drop() => PhotonNetwork.Drop(DisconnectCause.ClientTimeout);

@@ -44,7 +44,7 @@ namespace Photon.Pun
             {
                 change?.Invoke();
                 foreach (var target in Engine.Components<MonoBehaviourPunCallbacks>().Where(t => t.isActiveAndEnabled).ToArray())
-                    Engine.Guard(() => callback(target), "Photon");
+                    Engine.Guard(() => callback(target));
             }
         }
 
