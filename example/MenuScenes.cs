@@ -36,7 +36,7 @@ namespace Example
             var canvas = Obj("Canvas").transform;
             GameObject Panel(string name, Transform parent = null, bool active = false) => Kit.Panel(name, parent ?? canvas, active);
 
-            menu.fpsText = Text("fpsText", canvas, "60 FPS", false).gameObject;
+            menu.fpsText = Text("fpsText", canvas, "FPS", false).gameObject;
             menu.backGroundPanel = Panel("backGroundPanel", active: true);
 
             menu.mainMenuPanel = Panel("mainMenuPanel", active: true);

@@ -61,7 +61,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ArcadeLossShowsPlayAgainAndGoingBackResetsTheRun()
+        public void ArcadeLossShowsPlayAgainAndLeavingResetsTheRun()
         {
             Arcade();
             UntilFight();
@@ -73,7 +73,6 @@ namespace Tests
 
             Do("click MenuPause.BackToMainMenu", "click MenuPause.ConfirmBackToMainMenu", "wait 0.1");
             Assert.Equal("Menu", Engine.SceneName);
-            Do("click Menu.MainMenuToOffline", "click Menu.OfflineToArcadeDifficult", "click Menu.SetDifficult 2", "press Cancel2 MenuPause");
             Assert.All(ArcadeModeManager.stagePosition, p => Assert.Equal(0, p));
             Assert.All(ArcadeModeManager.characterPositions, p => Assert.Equal(0, p));
         }

@@ -95,6 +95,10 @@ namespace Tests
 
             Do("other hit lightKickBox", "wait 0.1");
             Assert.Equal(0.95f, Bar("P1Health"), 3);
+            Do("wait 0.6", "other rpc Sasha(Clone) SetBlockTrue", "press N", "wait 0.3");
+            Assert.Equal(1f, Bar("P2Health"));
+            Assert.Single(Engine.Components<Transform>(), t => t.name == "blockParticle(Clone)");
+            Do("other rpc Sasha(Clone) SetBlockFalse");
             for (int match = 1; match <= 3; match++)
                 for (int round = 1; round <= 3; round++)
                 {

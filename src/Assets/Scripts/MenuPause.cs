@@ -248,6 +248,7 @@ public class MenuPause : MonoBehaviour
             loadingPanel.SetActive(true);
 
             Menu.arcade = false;
+            arcadeModeManager.ResetArcadeMode();
 
             SceneManager.LoadScene("Menu");
         }

@@ -701,6 +701,7 @@ public class HitBox : MonoBehaviour
         playerParticleManager.InstatieteParticle(playerParticleManager.hitParticle3, this.transform.position, this.transform.rotation);
     }
 
+    [PunRPC]
     void InstatieteBlockParticle()
     {
         playerParticleManager.InstatieteParticle(playerParticleManager.blockParticle, this.transform.position, this.transform.rotation);
