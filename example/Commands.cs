@@ -44,15 +44,15 @@ namespace Example
                     default: print("unknown command: " + verb); break;
                 }
             }
-            catch (Exception e) when (e is FormatException || e is ArgumentException)
+            catch (Exception e)
             {
-                print("cannot do that: " + line);
+                print("cannot do that: " + line + " (" + e.Message + ")");
             }
         }
 
         static GameObject Named(string name) => Engine.Components<Transform>().Select(t => t.gameObject).FirstOrDefault(o => o.name == name && o.activeInHierarchy);
 
-        // A UI button, slider or dropdown wired to a public method: pressed with Submit down in that frame.
+        // What a button, slider or dropdown on screen calls: with Submit down in that frame.
         void Click(string rest)
         {
             var parts = rest.Split(' ', 2);
@@ -66,9 +66,9 @@ namespace Example
                 print("nothing to click: " + rest);
                 return;
             }
-            if (Kit.Wired.TryGetValue(parts[0], out var buttons) && !buttons.Any(b => b.interactable && b.gameObject.activeInHierarchy))
+            if (!Kit.Clicks.Any(c => c.Value.Split(' ')[0] == parts[0] && c.Key.activeInHierarchy && c.Key.GetComponent<Button>()?.interactable != false))
             {
-                print("that button is off or not on screen: " + rest);
+                print("no button on screen does that (or it is off): " + rest);
                 return;
             }
             object[] args = null;
@@ -143,8 +143,9 @@ namespace Example
             descend = false;
             if (go.GetComponent<PlayerController>() != null)
                 return go.tag + " " + go.GetComponent<PlayerCharacteristics>().characterName + ": " + go.GetComponent<Animator>().CurrentState;
+            string click = Kit.Clicks.TryGetValue(go, out var wired) ? " (click " + wired + ")" : "";
             if (go.GetComponent<Button>() is Button button)
-                return "button \"" + button.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text + "\"" + (button.interactable ? "" : " (off)");
+                return "button \"" + button.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text + "\"" + (button.interactable ? click : " (off)");
             if (go.tag.EndsWith("SuperHealth")) return go.tag + " (super ready)";
             if (go.tag.EndsWith("Health") || go.tag.EndsWith("SuperBar"))
                 return go.tag + " " + Math.Round(go.transform.localScale.x * 100) + "%";
@@ -153,9 +154,9 @@ namespace Example
             descend = true;
             if (go.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI text) return go.name + ": \"" + text.text + "\"";
             if (go.GetComponent<TMP_InputField>() is TMP_InputField input) return go.name + ": input \"" + input.text + "\"";
-            if (go.GetComponent<Slider>() is Slider slider) return go.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture);
+            if (go.GetComponent<Slider>() is Slider slider) return go.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture) + click;
             if (go.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown)
-                return go.name + ": \"" + (dropdown.options.Count > 0 ? dropdown.options[dropdown.value].text : "") + "\"";
+                return go.name + ": \"" + (dropdown.options.Count > 0 ? dropdown.options[dropdown.value].text : "") + "\" of " + dropdown.options.Count + click;
             if (go.GetComponent<AudioSource>() is AudioSource audio && audio.isPlaying) return go.name + " plays \"" + audio.clip?.name + "\"" + (audio.volume < 1 ? " at " + Math.Round(audio.volume * 100) + "%" : "");
             if (Kit.Panels.Contains(go)) return "panel " + go.name;
             if (go.name.Contains("VictoryPoint")) return go.name + " (round won)";
@@ -175,12 +176,14 @@ namespace Example
                 case "drop": PhotonCloud.Drop(); break;
                 case "stage": PhotonCloud.LoadLevel(argument); break;
                 case "spawn": Spawn(int.Parse(argument, CultureInfo.InvariantCulture)); break;
-                case "hit": Hit(argument); break;
+                case "hit":
+                    if (View(argument) is PhotonView box) Hit(box);
+                    else print("no view " + argument);
+                    break;
                 case "rpc":
                     var rpc = argument.Split(' ');
-                    var view = View(rpc[0]);
-                    if (view == null) print("no view " + rpc[0]);
-                    else PhotonCloud.Rpc(view, rpc[1], rpc.Skip(2).Cast<object>().ToArray());
+                    if (View(rpc[0]) is PhotonView view) PhotonCloud.Rpc(view, rpc[1], rpc.Skip(2).Cast<object>().ToArray());
+                    else print("no view " + rpc[0]);
                     break;
                 default: print("unknown: other " + parts[0]); break;
             }
@@ -202,9 +205,8 @@ namespace Example
         }
 
         // Its hitbox touched our fighter on its machine: the RPCs that its copy sends for a landed hit.
-        static void Hit(string box)
+        static void Hit(PhotonView view)
         {
-            var view = View(box);
             foreach (var rpc in new[] { "SetConfigurations", "HitBoxHitTheOpponent", "TakeDamage", "PlayOpponentHitAnimation", "CallHitSound" })
                 PhotonCloud.Rpc(view, rpc);
             string ours = PhotonLobby.IamTheServer ? "P1Health" : "P2Health";

@@ -13,8 +13,8 @@ namespace Example
         // What the scene wires to a UI element's selection (Unity's EventTrigger "Select").
         public static readonly Dictionary<GameObject, Action> OnSelect = new Dictionary<GameObject, Action>();
 
-        // The buttons that the scene wires to a method ("Component.Method"), where the game turns them off.
-        public static readonly Dictionary<string, List<Button>> Wired = new Dictionary<string, List<Button>>();
+        // What each button, slider and dropdown calls when used ("Component.Method [ARG]"), as the scene wires it.
+        public static readonly Dictionary<GameObject, string> Clicks = new Dictionary<GameObject, string>();
 
         // The scene's panels, for "show".
         public static readonly HashSet<GameObject> Panels = new HashSet<GameObject>();
@@ -24,7 +24,7 @@ namespace Example
         {
             OnSelect.Clear();
             Panels.Clear();
-            Wired.Clear();
+            Clicks.Clear();
             build();
         };
 
@@ -60,18 +60,17 @@ namespace Example
         public static TextMeshProUGUI Text(string name, Transform parent, string text, bool active = true, string tag = null) =>
             Obj(name, parent, active, tag).Add<TextMeshProUGUI>(t => t.text = text);
 
-        // A button with its label, and the method that its click calls if the game may turn it off.
-        public static Button Button(string name, Transform parent, string label = null, string onClick = null)
+        // A button with its label and what its click calls.
+        public static Button Button(string name, Transform parent, string label, string onClick)
         {
             var button = Obj(name, parent).Add<Button>();
             Text(name + " Label", button.transform, label ?? name);
-            if (onClick != null)
-            {
-                if (!Wired.TryGetValue(onClick, out var list)) Wired[onClick] = list = new List<Button>();
-                list.Add(button);
-            }
+            Clicks[button.gameObject] = onClick;
             return button;
         }
+
+        // A button named by its label.
+        public static Button Button(string label, Transform parent, string onClick) => Button(label, parent, label, onClick);
 
         public static AudioSource Audio(string name, Transform parent = null, string tag = null, string clip = null) =>
             Obj(name, parent, true, tag).Add<AudioSource>(a => { if (clip != null) a.clip = new AudioClip(clip); });

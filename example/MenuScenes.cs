@@ -40,30 +40,32 @@ namespace Example
             menu.backGroundPanel = Panel("backGroundPanel", active: true);
 
             menu.mainMenuPanel = Panel("mainMenuPanel", active: true);
-            var offlineButton = Translated("Offline", menu.mainMenuPanel, "Sin conexión", "Desconectado");
-            Translated("Online", menu.mainMenuPanel, "En línea", "Online");
-            Translated("Training", menu.mainMenuPanel, "Entrenamiento", "Treino");
-            Translated("Options", menu.mainMenuPanel, "Opciones", "Opções");
-            Translated("Quit", menu.mainMenuPanel, "Salir", "Sair");
+            var offlineButton = Translated("Offline", menu.mainMenuPanel, "Menu.MainMenuToOffline", "Sin conexión", "Desconectado");
+            Translated("Online", menu.mainMenuPanel, "Menu.MainMenuToOnlineCharacterSelect", "En línea", "Online");
+            Translated("Training", menu.mainMenuPanel, "Menu.MainMenuToTrainingModes", "Entrenamiento", "Treino");
+            Translated("Options", menu.mainMenuPanel, "Menu.MainMenuToOptions", "Opciones", "Opções");
+            Translated("Quit", menu.mainMenuPanel, "Menu.MainMenuToConfirmQuit", "Salir", "Sair");
 
             menu.OfflinePanel = Panel("OfflinePanel");
-            Button("Arcade", menu.OfflinePanel.transform);
-            Button("VS Battle", menu.OfflinePanel.transform);
+            Button("Arcade", menu.OfflinePanel.transform, "Menu.OfflineToArcadeDifficult");
+            Button("VS Battle", menu.OfflinePanel.transform, "Menu.OfflineToVSBattle");
             menu.vsBattlePanel = Panel("vsBattlePanel");
-            Button("Player VS Player", menu.vsBattlePanel.transform);
-            Button("Player VS CPU", menu.vsBattlePanel.transform);
+            Button("Player VS Player", menu.vsBattlePanel.transform, "Menu.VSBattleToPVPCharacterSelect");
+            Button("Player VS CPU", menu.vsBattlePanel.transform, "Menu.VSBattleToDifficult");
             menu.difficultPanel = Panel("difficultPanel");
-            foreach (var level in new[] { "Easy", "Normal", "Hard" }) Button(level, menu.difficultPanel.transform);
+            foreach (var (level, pause) in new[] { ("Easy", "2"), ("Normal", "1"), ("Hard", "0.5") })
+                Button(level, menu.difficultPanel.transform, "Menu.SetDifficult " + pause);
             menu.trainingModesPanel = Panel("trainingModesPanel");
-            Button("Free Training", menu.trainingModesPanel.transform);
-            Button("Tutorial", menu.trainingModesPanel.transform);
+            Button("Free Training", menu.trainingModesPanel.transform, "Menu.TrainingModesToFreeTraingCharacterSelect");
+            Button("Tutorial", menu.trainingModesPanel.transform, "Menu.TrainingModesToTuturialTraingCharacterSelect");
 
             // character select: the grid, the ready texts, player 2's cursor and the arcade history
             menu.characterSelectPanel = Panel("characterSelectPanel");
             var grid = Enumerable.Range(0, Fighters.Characters.Length)
-                .Select(i => Button("Character " + i, menu.characterSelectPanel.transform, Fighters.Characters[i].name).gameObject.At(i % 7, -(i / 7), 0))
+                .Select(i => Button("Character " + i, menu.characterSelectPanel.transform, Fighters.Characters[i].name, "CharacterSelect.SelectCharacter " + i)
+                    .gameObject.At(i % 7, -(i / 7), 0))
                 .ToArray();
-            Button("Random", menu.characterSelectPanel.transform);
+            Button("Random", menu.characterSelectPanel.transform, "CharacterSelect.RandomCharacterSelect");
             var characterSelect = Obj("CharacterSelect").Add<CharacterSelect>();
             characterSelect.player1ReadyText = Text("player1ReadyText", menu.characterSelectPanel.transform, "Player 1 Ready", false);
             characterSelect.player2ReadyText = Text("player2ReadyText", menu.characterSelectPanel.transform, "Player 2 Ready", false);
@@ -108,7 +110,7 @@ namespace Example
                 s.arcadeStageNames = Stages.ArcadeNames;
                 s.trainingStageName = Stages.Training;
             });
-            for (int i = 0; i < Stages.Names.Length; i++) Button("Stage " + i, menu.stageSelectPanel.transform, Stages.Names[i]);
+            for (int i = 0; i < Stages.Names.Length; i++) Button("Stage " + i, menu.stageSelectPanel.transform, Stages.Names[i], "StageSelect.LoadStage " + i);
 
             // online: name, find opponent, waiting
             menu.onlinePanel = Panel("onlinePanel");
@@ -118,7 +120,7 @@ namespace Example
             nameInput.nameInputField = Obj("nameInputField", menu.nameInputPanel.transform).Add<TMP_InputField>();
             nameInput.continueButton = Button("continueButton", menu.nameInputPanel.transform, "Continue", "PlayerNameInput.SavePlayerName");
             menu.findOpponentPanel = nameInput.findOpponentPanel = Panel("findOpponentPanel", menu.onlinePanel.transform);
-            Button("Find Opponent", menu.findOpponentPanel.transform);
+            Button("Find Opponent", menu.findOpponentPanel.transform, "PhotonLobby.FindOpponent");
             menu.waitingForOpponentPanel = Panel("waitingForOpponentPanel", menu.onlinePanel.transform);
             Obj("PhotonLobby").Add<PhotonLobby>(p =>
             {
@@ -129,7 +131,9 @@ namespace Example
 
             // options
             menu.optionsPanel = Panel("optionsPanel");
-            foreach (var label in new[] { "Game Settings", "Inputs", "Move List" }) Button(label, menu.optionsPanel.transform);
+            Button("Game Settings", menu.optionsPanel.transform, "Menu.OptionsToGameSettings");
+            Button("Inputs", menu.optionsPanel.transform, "Menu.OptionsToInputs");
+            Button("Move List", menu.optionsPanel.transform, "Menu.OptionsToMoveList");
             menu.gameSettingsPanel = Panel("gameSettingsPanel");
             var settings = menu.gameSettingsPanel.transform;
             var configurations = Obj("Configurations").Add<Configurations>(c =>
@@ -150,12 +154,24 @@ namespace Example
                 c.onlineLobbyMusic = menu.onlineLobbyMusic;
             });
             configurations.gameObject.Add<AudioSource>();
+            Clicks[configurations.masterVolumeSlider.gameObject] = "Configurations.SetMasterVolume";
+            Clicks[configurations.ddpQuality.gameObject] = "Configurations.setQuality";
+            foreach (var width in new[] { 1280, 1600, 1920 })
+                Button("Resolution " + width, settings, width + " wide", "Configurations.SetScreeanResolution " + width);
+            Button("Full Screen", settings, "Configurations.SetFullScreeAndWindowMode");
+            foreach (var rounds in new[] { 1, 3, 5 })
+                Button("Rounds " + rounds, settings, rounds + " rounds", "Configurations.SetRoundNumber " + rounds);
             Text("fpsStatusText", settings, "No");
+            Button("FPS Counter", settings, "Configurations.ShowFpsCount fpsStatusText");
+            Button("Vibration", settings, "Configurations.Vibration");
+            Button("Music", settings, "Configurations.DisableMusicVolume");
+            var languages = new[] { "English", "Chinese", "Russian", "Spanish", "Portuguese", "Turkish", "German", "Polish", "Korean", "French", "Japanese" };
+            for (int i = 0; i < languages.Length; i++) Button(languages[i], settings, "Configurations.ChangeTextLanguage " + i);
             menu.moveListPanel = Panel("moveListPanel");
             Text("moveList", menu.moveListPanel.transform, "Punch combo: HP x4 | Kick combo: HK x2 | Specials: direction + attack | Super: health red or bar full");
             menu.inputsPanel = Panel("inputsPanel");
-            Button("Keyboard", menu.inputsPanel.transform);
-            Button("Controller", menu.inputsPanel.transform);
+            Button("Keyboard", menu.inputsPanel.transform, "Menu.InputsToKeyBoward");
+            Button("Controller", menu.inputsPanel.transform, "Menu.InputsToController");
             menu.keybowardPanel = Panel("keybowardPanel");
             Text("keys", menu.keybowardPanel.transform, "Arrows: move | N: LP | M: LK | J: HP | K: HK | O: super | L: throw | Esc: pause");
             menu.controllerPanel = Panel("controllerPanel");
@@ -164,17 +180,21 @@ namespace Example
 
             menu.confirmQuitPanel = Panel("confirmQuitPanel");
             Text("confirmQuitText", menu.confirmQuitPanel.transform, "Quit the game?");
+            Button("Yes", menu.confirmQuitPanel.transform, "Menu.QuitToDesktop");
+            Button("No", menu.confirmQuitPanel.transform, "Menu.ConfirmQuitBackToMainMenu");
             menu.backToMenuTittle = Panel("backToMenuTittle");
             Text("backToTitleText", menu.backToMenuTittle.transform, "Back to the title?");
+            Button("Yes", menu.backToMenuTittle.transform, "Menu.BackToMenuTittle");
+            Button("No", menu.backToMenuTittle.transform, "Menu.MenuTittleBackToMainMenu");
             menu.loadingPanel = Panel("loadingPanel");
 
             EventSystem(offlineButton.gameObject);
         }
 
         // A button whose label is tagged "Text" and switches with the language.
-        static Button Translated(string label, GameObject parent, string spanish, string portuguese)
+        static Button Translated(string label, GameObject parent, string onClick, string spanish, string portuguese)
         {
-            var button = Button(label, parent.transform);
+            var button = Button(label, parent.transform, onClick);
             var text = button.transform.GetChild(0).gameObject;
             text.tag = "Text";
             text.Add<ChangeLanguage>(l =>

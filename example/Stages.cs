@@ -60,11 +60,11 @@ namespace Example
             round.superConfirmPanel = Panel("superConfirmPanel");
             round.blackPanel = Panel("blackPanel");
             round.offlinePlayAgainPanel = Panel("offlinePlayAgainPanel");
-            Button("Play Again", round.offlinePlayAgainPanel.transform, onClick: "RoundManager.CallPlayAgain");
+            Button("Play Again", round.offlinePlayAgainPanel.transform, "RoundManager.CallPlayAgain");
             round.onlinePlayAgainPanel = Panel("onlinePlayAgainPanel");
             var onlinePlayAgainButton = Button("onlinePlayAgainButton", round.onlinePlayAgainPanel.transform, "Play Again", "RoundManager.CallPlayAgain");
-            Button("Search Other Opponent", round.onlinePlayAgainPanel.transform);
-            Button("Main Menu", round.onlinePlayAgainPanel.transform);
+            Button("Search Other Opponent", round.onlinePlayAgainPanel.transform, "MenuPause.BackToSearchOtherOpponents");
+            Button("Main Menu", round.onlinePlayAgainPanel.transform, "MenuPause.BackToMainMenu");
             round.onlineWaitingPanel = Panel("onlineWaitingPanel");
             Label("waitingText", "Waiting For Opponent", parent: round.onlineWaitingPanel.transform);
 
@@ -120,18 +120,20 @@ namespace Example
             // pause, tutorial, arcade and training
             var pause = Obj("MenuPause").Add<MenuPause>();
             pause.menuPausePanel = Panel("menuPausePanel");
-            Button("Resume", pause.menuPausePanel.transform);
+            Button("Resume", pause.menuPausePanel.transform, "MenuPause.Resume");
             pause.backToCharacterSelectButton = Button("backToCharacterSelectButton", pause.menuPausePanel.transform, "Character Select", "MenuPause.BackToCharacterSelect");
-            Button("Main Menu", pause.menuPausePanel.transform);
+            Button("Main Menu", pause.menuPausePanel.transform, "MenuPause.BackToMainMenu");
             pause.arcadeBackToCharacterSelectButton = Button("arcadeBackToCharacterSelectButton", round.offlinePlayAgainPanel.transform, "Character Select", "MenuPause.BackToCharacterSelect");
-            Button("Main Menu", round.offlinePlayAgainPanel.transform);
+            Button("Main Menu", round.offlinePlayAgainPanel.transform, "MenuPause.BackToMainMenu");
             pause.tuturialModeMenuPausePanel = Panel("tuturialModeMenuPausePanel");
-            Button("Resume", pause.tuturialModeMenuPausePanel.transform);
-            Button("Main Menu", pause.tuturialModeMenuPausePanel.transform);
+            Button("Resume", pause.tuturialModeMenuPausePanel.transform, "MenuPause.Resume");
+            Button("Main Menu", pause.tuturialModeMenuPausePanel.transform, "MenuPause.BackToMainMenu");
             pause.offlinePlayAgainPanel = round.offlinePlayAgainPanel;
             pause.onlinePlayAgainPanel = round.onlinePlayAgainPanel;
             pause.confirmBackToMainMenuPanel = Panel("confirmBackToMainMenuPanel");
             Label("confirmText", "Back to the main menu?", parent: pause.confirmBackToMainMenuPanel.transform);
+            Button("Yes", pause.confirmBackToMainMenuPanel.transform, "MenuPause.ConfirmBackToMainMenu");
+            Button("No", pause.confirmBackToMainMenuPanel.transform, "MenuPause.CancelBackToMainMenu");
             pause.blackPanel = round.blackPanel;
             pause.loadingPanel = Panel("loadingPanel", true);
 
@@ -141,6 +143,7 @@ namespace Example
             tutorial.successesBanner = Label("successesBanner", "Success").gameObject;
             tutorial.TuturialFinishedPanel = Panel("TuturialFinishedPanel");
             Label("finishedText", "Tutorial finished", parent: tutorial.TuturialFinishedPanel.transform);
+            Button("Start Over", tutorial.TuturialFinishedPanel.transform, "TuturialMode.StartOverTheTuturial");
             tutorial.inputKeys = Label("inputKeys", "LP: N  LK: M  HP: J  HK: K  Super: O  Throw: L").gameObject;
             tutorial.instructionTextBackground = Panel("instructionTextBackground", true);
             tutorial.currentInstructionText = Label("currentInstructionText", "", parent: tutorial.instructionTextBackground.transform);

@@ -29,7 +29,7 @@ namespace Tests
         [Fact]
         public void MainMenuPanelsMusicTitleAndQuit()
         {
-            Do("press Submit", "click Menu.MainMenuToOffline", "click Menu.OfflineToVSBattle", "click Menu.VSBattleToPVCCharacterSelect");
+            Do("press Submit", "click Menu.MainMenuToOffline", "click Menu.OfflineToVSBattle", "click Menu.VSBattleToDifficult", "click Menu.SetDifficult 1");
             Assert.True(Active("characterSelectPanel"));
             Assert.True(Playing("characterSelectMusic") && !Playing("menuMusic"));
             Do("press Cancel2 MenuPause");
@@ -92,14 +92,14 @@ namespace Tests
         [Fact]
         public void VibrationRumblesThePadWhenTurnedOnAndLanguageReachesHiddenTexts()
         {
-            Do("pads XBOX 360 For Windows", "press Submit", "click Configurations.Vibration");
+            Do("pads XBOX 360 For Windows", "press Submit", "click Menu.MainMenuToOptions", "click Menu.OptionsToGameSettings", "click Configurations.Vibration");
             Assert.False(Configurations.vibration);
             Do("click Configurations.Vibration");
             Assert.Equal((0.5f, 0.5f), XInputDotNetPure.GamePad.Motors(XInputDotNetPure.PlayerIndex.One));
             Do("wait 0.6");
             Assert.Equal((0f, 0f), XInputDotNetPure.GamePad.Motors(XInputDotNetPure.PlayerIndex.One));
 
-            Do("click Menu.MainMenuToOptions", "click Configurations.ChangeTextLanguage 4", "press Cancel2 MenuPause");
+            Do("click Configurations.ChangeTextLanguage 4", "press Cancel2 MenuPause", "press Cancel2 MenuPause");
             Assert.Equal("Desconectado", Find<TMPro.TextMeshProUGUI>("Offline Label").text);
         }
 

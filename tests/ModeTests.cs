@@ -12,7 +12,8 @@ namespace Tests
     {
         static TextMeshProUGUI Text(string name) => Find<TextMeshProUGUI>(name);
 
-        void Arcade() => Do("press Submit", "click Configurations.SetRoundNumber 1", "click Menu.MainMenuToOffline",
+        void Arcade() => Do("press Submit", "click Menu.MainMenuToOptions", "click Menu.OptionsToGameSettings", "click Configurations.SetRoundNumber 1",
+            "press Cancel2 MenuPause", "press Cancel2 MenuPause", "click Menu.MainMenuToOffline",
             "click Menu.OfflineToArcadeDifficult", "click Menu.SetDifficult 2", "click CharacterSelect.SelectCharacter 0", "wait 11");
 
         // A throw goes through the CPU's block: it ends the round when the CPU is nearly out.
@@ -113,7 +114,7 @@ namespace Tests
             Assert.Equal("Tuturial: 2/30", Text("currentInstructionNumberText").text);
 
             Do("press Cancel2", "click TuturialMode.CallNextTuturial");
-            Assert.Contains("that button is off", screen.Last());
+            Assert.Contains("no button on screen does that", screen.Last());
             Do("press Cancel2");
             UntilFight();
             Do("press Cancel2");

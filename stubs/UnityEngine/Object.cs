@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -65,7 +66,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new() => (T)Engine.AddComponent(this, new T());
 
-        public static GameObject FindGameObjectWithTag(string tag) => Engine.FindWithTag(tag).Find(_ => true);
+        public static GameObject FindGameObjectWithTag(string tag) => Engine.FindWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.FindWithTag(tag).ToArray();
     }
 
