@@ -44,9 +44,9 @@ namespace Example
                     default: print("unknown command: " + verb); break;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                print("cannot do that: " + line + " (" + e.Message + ")");
+                print("cannot do that: " + line);
             }
         }
 

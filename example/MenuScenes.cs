@@ -104,7 +104,7 @@ namespace Example
             menu.scene = Obj("scene", active: false);
 
             menu.stageSelectPanel = Panel("stageSelectPanel");
-            var stageSelect = menu.gameObject.Add<StageSelect>(s =>
+            menu.gameObject.Add<StageSelect>(s =>
             {
                 s.stageNames = Stages.Names;
                 s.arcadeStageNames = Stages.ArcadeNames;
