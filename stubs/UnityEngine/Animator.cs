@@ -35,13 +35,12 @@ namespace UnityEngine
         {
             bools = new Dictionary<string, bool>(bools);
             lengths = new Dictionary<string, float>(lengths);
-            poses = new Dictionary<string, List<(Transform, Vector3)>>(poses);
-            restPositions = new Dictionary<Transform, Vector3>(restPositions);
             if (states != null) states = new HashSet<string>(states);
         }
 
         bool Known(string stateName) => states == null || states.Contains(stateName);
 
+        // The poses' bones are the clone's own.
         internal override void Remap(System.Func<Object, Object> map)
         {
             poses = poses.ToDictionary(p => p.Key, p => p.Value.Select(b => ((Transform)map(b.bone), b.position)).ToList());
