@@ -64,7 +64,7 @@ namespace Example
         public static Button Button(string name, Transform parent, string label, string onClick)
         {
             var button = Obj(name, parent).Add<Button>();
-            Text(name + " Label", button.transform, label ?? name);
+            Text(name + " Label", button.transform, label);
             Clicks[button.gameObject] = onClick;
             return button;
         }
