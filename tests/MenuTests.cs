@@ -137,6 +137,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ArcadeWithX9DrawsAnotherOpponent()
+        {
+            Do("press Submit", "click Menu.MainMenuToOffline", "click Menu.OfflineToArcadeDifficult", "click Menu.SetDifficult 1", "click CharacterSelect.SelectCharacter 13");
+            Assert.Equal("History", Engine.SceneName);
+            Assert.Equal(99, ArcadeModeManager.characterPositions[13]);
+            Assert.NotEqual(13, Menu.player2Position);
+            Assert.Equal(99, ArcadeModeManager.characterPositions[Menu.player2Position]);
+            Assert.DoesNotContain(Engine.Log, line => line.Contains("Exception"));
+        }
+
+        [Fact]
         public void ArcadePicksNeverRepeatAMarkedStageOrCharacter()
         {
             Do("press Submit");
@@ -188,6 +199,17 @@ namespace Tests
             Assert.Equal("Dante", Find<TMPro.TextMeshProUGUI>("player1Name").text);
             Assert.Equal("Sasha", Find<TMPro.TextMeshProUGUI>("player2Name").text);
             Assert.True(GameObject.FindGameObjectWithTag("Player2").GetComponent<ArtificialInteligence>().enabled);
+        }
+
+        [Fact]
+        public void PicksAreTakenAgainAfterAMatch()
+        {
+            QuickMatch(2, 5);
+            UntilFight();
+            Do("press Cancel2", "click MenuPause.BackToCharacterSelect", "wait 0.1");
+            Assert.False(Active("player1ReadyText") || Active("player2ReadyText"));
+            Do("click CharacterSelect.SelectCharacter 1");
+            Assert.True(Active("characterSelectPanel") && !Active("stageSelectPanel"));
         }
 
         [Fact]

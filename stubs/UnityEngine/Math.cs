@@ -112,7 +112,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random generator = new System.Random(0);
+        // a new seed at each start, as Unity's
+        static System.Random generator = new System.Random();
 
         public static void InitState(int seed) => generator = new System.Random(seed);
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : generator.Next(minInclusive, maxExclusive);

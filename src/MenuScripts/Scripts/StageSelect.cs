@@ -24,6 +24,7 @@ public class StageSelect : MonoBehaviour
     public void LoadStage(int stageNumber) {
         menu.audioSource.PlayOneShot(menu.confirmSound);
         menu.loadingPanel.SetActive(true);
+        Menu.player1Selected = Menu.player2Selected = false;
         SceneManager.LoadScene(stageNames2[stageNumber]);
     }
 
@@ -46,6 +47,7 @@ public class StageSelect : MonoBehaviour
 
     public void TrainingStageSelect() {
         menu.loadingPanel.SetActive(true);
+        Menu.player1Selected = Menu.player2Selected = false;
         SceneManager.LoadScene(trainingStageName);
     }
 }

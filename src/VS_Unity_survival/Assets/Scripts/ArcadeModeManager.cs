@@ -9,7 +9,7 @@ public class ArcadeModeManager : MonoBehaviour
     private MenuPause menuPause;
     public string[] stageNames;
     public static int[] stagePosition = new int[10];
-    public static int[] characterPositions = new int[13];
+    public static int[] characterPositions = new int[14];
     public GameObject creditsPanel;
 
     private AudioSource audioSource;
