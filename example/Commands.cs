@@ -52,7 +52,7 @@ namespace Example
 
         static GameObject Named(string name) => Engine.Components<Transform>().Select(t => t.gameObject).FirstOrDefault(o => o.name == name && o.activeInHierarchy);
 
-        // What a button, slider or dropdown on screen calls: with Submit down in that frame.
+        // What a button on screen calls: with Submit down in that frame.
         void Click(string rest)
         {
             var parts = rest.Split(' ', 2);
@@ -87,22 +87,30 @@ namespace Example
             Engine.Frame(() => method.Invoke(target, args));
         }
 
-        // Types into an input field, or moves a slider or dropdown, over a frame.
+        // Types into an input field, or moves a slider or dropdown (which runs what the scene wires to it), in a frame.
         void Type(string rest)
         {
             var parts = rest.Split(' ', 2);
             var field = Named(parts[0]);
             string value = parts.Length > 1 ? parts[1] : "";
-            if (field?.GetComponent<TMP_InputField>() is TMP_InputField input) input.text = value;
-            else if (field?.GetComponent<Slider>() is Slider slider) slider.value = Number(value);
+            Action set = null;
+            if (field?.GetComponent<TMP_InputField>() is TMP_InputField input) set = () => input.text = value;
+            else if (field?.GetComponent<Slider>() is Slider slider)
+            {
+                float number = Number(value);
+                set = () => slider.value = number;
+            }
             else if (field?.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown)
-                dropdown.value = int.TryParse(value, out var index) ? index : dropdown.options.FindIndex(o => o.text == value);
-            else
+            {
+                int index = int.TryParse(value, out var i) ? i : dropdown.options.FindIndex(o => o.text == value);
+                set = () => dropdown.value = index;
+            }
+            if (set == null)
             {
                 print("no field " + parts[0]);
                 return;
             }
-            Engine.Frame();
+            Engine.Frame(set);
         }
 
         // Moves the UI selection, as the arrows do on a menu, with what the scene wires to the selection.
@@ -124,6 +132,8 @@ namespace Example
         void Show()
         {
             print("scene " + Engine.SceneName + (Time.timeScale == 0 ? " (time stopped)" : ""));
+            print("screen " + Screen.currentResolution.width + " x " + Screen.currentResolution.height + (Screen.fullScreen ? " full screen" : " window")
+                + ", quality " + QualitySettings.names[QualitySettings.GetQualityLevel()]);
             foreach (var root in Engine.Components<Transform>().Where(t => t.parent == null))
                 Show(root.gameObject, 1);
         }
@@ -154,9 +164,9 @@ namespace Example
             descend = true;
             if (go.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI text) return go.name + ": \"" + text.text + "\"";
             if (go.GetComponent<TMP_InputField>() is TMP_InputField input) return go.name + ": input \"" + input.text + "\"";
-            if (go.GetComponent<Slider>() is Slider slider) return go.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture) + click;
+            if (go.GetComponent<Slider>() is Slider slider) return go.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture);
             if (go.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown)
-                return go.name + ": \"" + (dropdown.options.Count > 0 ? dropdown.options[dropdown.value].text : "") + "\" of " + dropdown.options.Count + click;
+                return go.name + ": \"" + (dropdown.options.Count > 0 ? dropdown.options[dropdown.value].text : "") + "\" of " + dropdown.options.Count;
             if (go.GetComponent<AudioSource>() is AudioSource audio && audio.isPlaying) return go.name + " plays \"" + audio.clip?.name + "\"" + (audio.volume < 1 ? " at " + Math.Round(audio.volume * 100) + "%" : "");
             if (Kit.Panels.Contains(go)) return "panel " + go.name;
             if (go.name.Contains("VictoryPoint")) return go.name + " (round won)";

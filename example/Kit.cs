@@ -13,7 +13,7 @@ namespace Example
         // What the scene wires to a UI element's selection (Unity's EventTrigger "Select").
         public static readonly Dictionary<GameObject, Action> OnSelect = new Dictionary<GameObject, Action>();
 
-        // What each button, slider and dropdown calls when used ("Component.Method [ARG]"), as the scene wires it.
+        // What each button calls when used ("Component.Method [ARG]"), as the scene wires it.
         public static readonly Dictionary<GameObject, string> Clicks = new Dictionary<GameObject, string>();
 
         // The scene's panels, for "show".

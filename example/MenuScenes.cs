@@ -154,8 +154,8 @@ namespace Example
                 c.onlineLobbyMusic = menu.onlineLobbyMusic;
             });
             configurations.gameObject.Add<AudioSource>();
-            Clicks[configurations.masterVolumeSlider.gameObject] = "Configurations.SetMasterVolume";
-            Clicks[configurations.ddpQuality.gameObject] = "Configurations.setQuality";
+            configurations.masterVolumeSlider.onValueChanged.AddListener(_ => configurations.SetMasterVolume());
+            configurations.ddpQuality.onValueChanged.AddListener(_ => configurations.setQuality());
             foreach (var width in new[] { 1280, 1600, 1920 })
                 Button("Resolution " + width, settings, width + " wide", "Configurations.SetScreeanResolution " + width);
             Button("Full Screen", settings, "Configurations.SetFullScreeAndWindowMode");

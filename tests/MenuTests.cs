@@ -67,9 +67,9 @@ namespace Tests
         public void GameSettingsAreSavedAndRestoredAtTheNextStart()
         {
             Do("press Submit", "click Menu.MainMenuToOptions", "click Menu.OptionsToGameSettings",
-                "type masterVolumeSlider 0.4", "click Configurations.SetMasterVolume",
+                "type masterVolumeSlider 0.4",
                 "click Configurations.SetScreeanResolution 1280", "click Configurations.SetFullScreeAndWindowMode",
-                "type ddpQuality Medium", "click Configurations.setQuality", "click Configurations.SetRoundNumber 5",
+                "type ddpQuality Medium", "click Configurations.SetRoundNumber 5",
                 "click Configurations.ShowFpsCount fpsStatusText", "click Configurations.DisableMusicVolume",
                 "click Configurations.ChangeTextLanguage 3", "wait 0.1");
             Assert.Equal("40%", Find<TMPro.TextMeshProUGUI>("volumePercentText").text);
@@ -81,8 +81,11 @@ namespace Tests
             Start();
             Do("press Submit");
             Assert.Equal(0.4f, AudioListener.volume);
+            Assert.Equal("40%", Find<TMPro.TextMeshProUGUI>("volumePercentText").text);
             Assert.Equal(1280, Screen.currentResolution.width);
+            Assert.False(Screen.fullScreen);
             Assert.Equal(2, Find<TMPro.TMP_Dropdown>("ddpQuality").value);
+            Assert.Equal(2, QualitySettings.GetQualityLevel());
             Assert.Equal(5, RoundManager.roundNumbers);
             Assert.Equal("No", Find<TMPro.TextMeshProUGUI>("musicVolumeText").text);
             Assert.Equal(0, Find<AudioSource>("characterSelectMusic").volume);

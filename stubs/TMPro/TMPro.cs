@@ -1,8 +1,9 @@
 // Stand-in for TextMesh Pro's UI components: they keep the text, the typed text and the dropdown's
-// options and value; nothing is drawn.
+// options and value (a new value runs what the scene wires to it); nothing is drawn.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace TMPro
 {
@@ -25,8 +26,20 @@ namespace TMPro
 
         int selected;
         public List<OptionData> options = new List<OptionData>();
+        public UnityEvent<int> onValueChanged = new UnityEvent<int>();
 
-        public int value { get => selected; set => selected = Mathf.Clamp(value, 0, System.Math.Max(0, options.Count - 1)); }
+        // As Unity's: a set that changes the value runs onValueChanged, from the game's code too.
+        public int value
+        {
+            get => selected;
+            set
+            {
+                int index = Mathf.Clamp(value, 0, System.Math.Max(0, options.Count - 1));
+                if (index == selected) return;
+                selected = index;
+                onValueChanged.Invoke(index);
+            }
+        }
 
         public void AddOptions(List<string> optionTexts) => options.AddRange(optionTexts.Select(t => new OptionData { text = t }));
 

@@ -1,6 +1,7 @@
 // Stand-ins for Unity's PlayerPrefs, Screen, QualitySettings, Cursor and Application: they keep what the
 // game sets so that its effect can be read. PlayerPrefs live in memory; Save() writes them to the file
-// that the host names, and Load reads that file back at the next start.
+// that the host names, and Load reads that file back at the next start (the Screen's mode and resolution
+// with them).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -56,14 +57,26 @@ namespace UnityEngine
         public int width, height;
     }
 
+    // Unity's player keeps the screen's mode and resolution from one run to the next by itself, under its
+    // own keys in the preferences' file.
     public static class Screen
     {
-        public static bool fullScreen { get; set; } = true;
-        public static Resolution currentResolution { get; internal set; } = new Resolution { width = 1920, height = 1080 };
+        public static bool fullScreen
+        {
+            get => PlayerPrefs.GetInt("Screenmanager Fullscreen mode", 1) != 3;
+            set => PlayerPrefs.SetInt("Screenmanager Fullscreen mode", value ? 1 : 3);
+        }
+
+        public static Resolution currentResolution => new Resolution
+        {
+            width = PlayerPrefs.GetInt("Screenmanager Resolution Width", 1920),
+            height = PlayerPrefs.GetInt("Screenmanager Resolution Height", 1080),
+        };
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
-            currentResolution = new Resolution { width = width, height = height };
+            PlayerPrefs.SetInt("Screenmanager Resolution Width", width);
+            PlayerPrefs.SetInt("Screenmanager Resolution Height", height);
             fullScreen = fullscreen;
         }
     }
@@ -99,8 +112,6 @@ namespace UnityEngine
     {
         internal static void Reset()
         {
-            Screen.fullScreen = true;
-            Screen.currentResolution = new Resolution { width = 1920, height = 1080 };
             QualitySettings.Reset();
             Cursor.visible = true;
             Cursor.lockState = CursorLockMode.None;
