@@ -214,13 +214,18 @@ namespace Example
             PhotonCloud.Rpc(fighter.GetComponent<PhotonView>(), "SetPlayer" + side + "TagOnline");
         }
 
-        // Its hitbox touched our fighter on its machine: the RPCs that its copy sends for a landed hit.
-        static void Hit(PhotonView view)
+        // Its hitbox touched our fighter on its machine. Its attack plays here too (synced); its copy, where the
+        // attack sets the hitbox up, runs the hit and sends for All what that decides from our fighter's state.
+        static void Hit(PhotonView box)
         {
-            foreach (var rpc in new[] { "SetConfigurations", "HitBoxHitTheOpponent", "TakeDamage", "PlayOpponentHitAnimation", "CallHitSound" })
-                PhotonCloud.Rpc(view, rpc);
-            string ours = PhotonLobby.IamTheServer ? "P1Health" : "P2Health";
-            if (GameObject.FindGameObjectWithTag(ours).transform.localScale.x == 0) PhotonCloud.Rpc(view, "RoundCheckInformations");
+            PhotonCloud.Rpc(box.transform.parent.parent.GetComponent<PhotonView>(), "PlayAnimationOnlineOffline", Fighters.AttackState(box.name));
+            PhotonCloud.AsOther(() =>
+            {
+                box.gameObject.SetActive(true);
+                box.gameObject.SendMessage("Start");
+                PhotonCloud.Rpc(box, "HitBoxHitTheOpponent");
+                box.gameObject.SetActive(false);
+            });
         }
     }
 }

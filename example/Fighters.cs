@@ -179,7 +179,7 @@ namespace Example
             {
                 const float moveTime = 0.4f, boxTime = 0.15f;
                 Set(boxes, attack.field + "Time", moveTime);
-                animator.SetLength(attack.field == "throw" ? "ThrowAttempt" : char.ToUpper(attack.field[0]) + attack.field.Substring(1), moveTime + 0.2f);
+                animator.SetLength(AttackState(attack.field + "Box"), moveTime + 0.2f);
                 for (int n = 1; n <= attack.boxes; n++)
                 {
                     string suffix = n == 1 ? "" : n.ToString();
@@ -205,6 +205,13 @@ namespace Example
             hips.Add<GroundCollider>(g => g.player = root);
             hips.Add<SphereCollider>(s => { s.isTrigger = true; s.radius = 0.15f; });
             return root;
+        }
+
+        // The attack state that a hitbox belongs to ("kick2Box2" -> "Kick2", "throwBox" -> "ThrowAttempt").
+        public static string AttackState(string box)
+        {
+            string field = box.Substring(0, box.LastIndexOf("Box"));
+            return field == "throw" ? "ThrowAttempt" : char.ToUpper(field[0]) + field.Substring(1);
         }
 
         // Sets an inspector value of HitBoxManager by its field name, where the field exists.

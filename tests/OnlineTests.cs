@@ -95,10 +95,15 @@ namespace Tests
 
             Do("other hit lightKickBox", "wait 0.1");
             Assert.Equal(0.95f, Bar("P1Health"), 3);
+            Assert.Equal("Hit2", State(P1));
+            Assert.Equal(0.03f, Bar("P2SuperBar"), 3);
             Do("wait 0.6", "other rpc Sasha(Clone) SetBlockTrue", "press N", "wait 0.3");
             Assert.Equal(1f, Bar("P2Health"));
             Assert.Single(Engine.Components<Transform>(), t => t.name == "blockParticle(Clone)");
-            Do("other rpc Sasha(Clone) SetBlockFalse");
+            Do("other rpc Sasha(Clone) SetBlockFalse", "wait 0.6", "hold Horizontal -1", "wait 0.1", "other hit kick2Box", "hold Horizontal 0");
+            Assert.Equal(0.95f, Bar("P1Health"), 3);
+            Assert.StartsWith("BlockReact", State(P1));
+            Assert.DoesNotContain(Engine.Log, line => line.Contains("Exception"));
             for (int match = 1; match <= 3; match++)
                 for (int round = 1; round <= 3; round++)
                 {

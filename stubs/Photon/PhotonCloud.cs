@@ -1,7 +1,7 @@
 // Not part of Photon's API: the server side of the in-process Photon stand-in, for the host. The other
 // player is a second copy of the game on another machine; the example or a test acts it here: a room of
 // its own, joining or leaving ours, loading our room's scene as its master, its own fighter (owned by it,
-// so IsMine is false here), the RPCs it sends, and a lost connection.
+// so IsMine is false here), the RPCs it sends, what its copy runs, and a lost connection.
 using System.Collections.Generic;
 using Photon.Realtime;
 using UnityEngine;
@@ -59,6 +59,16 @@ namespace Photon.Pun
         // delivers it.
         public static void Rpc(PhotonView view, string methodName, params object[] parameters) =>
             Engine.Guard(() => view.RPC(methodName, RpcTarget.All, parameters));
+
+        // What the other player's copy of the game runs: while it runs, she is the local player, so her views
+        // are hers (IsMine) and the RPCs that her copy sends for All run here as they arrive.
+        public static void AsOther(System.Action act)
+        {
+            var us = PhotonNetwork.LocalPlayer;
+            PhotonNetwork.LocalPlayer = Other;
+            try { act(); }
+            finally { PhotonNetwork.LocalPlayer = us; }
+        }
 
         // The connection to the cloud is lost.
         public static void Drop() => PhotonNetwork.Drop(DisconnectCause.ClientTimeout);

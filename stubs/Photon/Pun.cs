@@ -26,7 +26,7 @@ namespace Photon.Pun
 
         public static bool AutomaticallySyncScene { get; set; }
         public static string GameVersion { get; set; }
-        public static Player LocalPlayer { get; private set; } = new Player(1, "");
+        public static Player LocalPlayer { get; internal set; } = new Player(1, "");
         public static string NickName { get => LocalPlayer.NickName; set => LocalPlayer.NickName = value; }
         public static bool IsConnected { get; private set; }
         public static Room CurrentRoom { get; private set; }

@@ -66,6 +66,12 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new() => (T)Engine.AddComponent(this, new T());
 
+        // Calls the method of that name on every script of the object; what it throws is logged.
+        public void SendMessage(string methodName)
+        {
+            foreach (var mb in components.OfType<MonoBehaviour>().ToArray()) Engine.Send(mb, methodName);
+        }
+
         public static GameObject FindGameObjectWithTag(string tag) => Engine.FindWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.FindWithTag(tag).ToArray();
     }
