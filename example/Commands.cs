@@ -9,6 +9,7 @@ using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using XInputDotNetPure;
 
 namespace Example
 {
@@ -43,6 +44,8 @@ namespace Example
                     case "quit": Application.Quit(); break;
                     default: print("unknown command: " + verb); break;
                 }
+                // Unity draws a scene only after its first frame (its Start and first Update)
+                while (Kit.LoadedFrame == Engine.FrameCount && !Engine.QuitRequested) Engine.Frame();
             }
             catch (Exception)
             {
@@ -134,6 +137,9 @@ namespace Example
             print("scene " + Engine.SceneName + (Time.timeScale == 0 ? " (time stopped)" : ""));
             print("screen " + Screen.currentResolution.width + " x " + Screen.currentResolution.height + (Screen.fullScreen ? " full screen" : " window")
                 + ", quality " + QualitySettings.names[QualitySettings.GetQualityLevel()]);
+            foreach (PlayerIndex pad in Enum.GetValues(typeof(PlayerIndex)))
+                if (GamePad.Motors(pad) is var (left, right) && (left != 0 || right != 0))
+                    print("pad " + pad + " rumbles " + left.ToString(CultureInfo.InvariantCulture) + " / " + right.ToString(CultureInfo.InvariantCulture));
             foreach (var root in Engine.Components<Transform>().Where(t => t.parent == null))
                 Show(root.gameObject, 1);
         }
@@ -151,8 +157,28 @@ namespace Example
         static string Describe(GameObject go, out bool descend)
         {
             descend = false;
-            if (go.GetComponent<PlayerController>() != null)
-                return go.tag + " " + go.GetComponent<PlayerCharacteristics>().characterName + ": " + go.GetComponent<Animator>().CurrentState;
+            if (go.GetComponent<PlayerController>() != null) return Fighter(go);
+            if (go.GetComponent<CameraController>() != null)
+            {
+                var point = Engine.Components<Transform>().FirstOrDefault(t => t != go.transform && t.name.ToLower().StartsWith("camera")
+                    && t.gameObject.activeInHierarchy && Vector3.Distance(t.position, go.transform.position) < 0.001f);
+                var owner = point?.parent?.GetComponent<PlayerController>();
+                return "camera at " + Where(go.transform.position) + (point == null ? "" : ", " + (owner != null ? owner.tag + "'s " : "") + point.name);
+            }
+            if (go.GetComponent<HelicopterController>() != null)
+            {
+                var forward = go.transform.forward;
+                return "helicopter at " + Where(go.transform.position) + " heading " + Math.Round((Math.Atan2(forward.x, forward.z) * 180 / Math.PI + 360) % 360) + "°";
+            }
+            if (go.GetComponent<RotateObject>() is RotateObject prop)
+            {
+                // the angle about the axis it spins on
+                var q = go.transform.rotation;
+                var axis = new Vector3(prop.xSpeed, prop.ySpeed, prop.zSpeed).normalized;
+                double angle = 2 * Math.Atan2(q.x * axis.x + q.y * axis.y + q.z * axis.z, q.w) * 180 / Math.PI;
+                return go.name + " turned " + Math.Round((angle + 720) % 360) + "°";
+            }
+            if (Fighters.Particles.Any(p => go.name == p + "(Clone)")) return "particle " + go.name.Replace("(Clone)", "");
             string click = Kit.Clicks.TryGetValue(go, out var wired) ? " (click " + wired + ")" : "";
             if (go.GetComponent<Button>() is Button button)
                 return "button \"" + button.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text + "\"" + (button.interactable ? click : " (off)");
@@ -171,6 +197,30 @@ namespace Example
             if (Kit.Panels.Contains(go)) return "panel " + go.name;
             if (go.name.Contains("VictoryPoint")) return go.name + " (round won)";
             return null;
+        }
+
+        static string Where(Vector3 p) => string.Format(CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0}, {2:0.0})", p.x, p.y, p.z);
+
+        // A fighter: its state, its colour when it is not its own, the effects showing on it, what its head looks at.
+        static string Fighter(GameObject go)
+        {
+            var looks = go.GetComponent<PlayerCharacteristics>();
+            string line = go.tag + " " + looks.characterName + ": " + go.GetComponent<Animator>().CurrentState;
+            var colour = looks.playerMeshObjects.Select(m => m.GetComponent<SkinnedMeshRenderer>().sharedMaterials[0].color)
+                .Select(c => (Color?)c).FirstOrDefault(c => c.Value.r != 1 || c.Value.g != 1 || c.Value.b != 1);
+            if (colour is Color c)
+                line += string.Format(CultureInfo.InvariantCulture, ", recoloured ({0:0.0}, {1:0.0}, {2:0.0})", c.r, c.g, c.b);
+            var shown = go.GetComponent<ShowParticleAndWeapon>();
+            var effects = new[] { looks.meshEffect, shown.leftHandParticle, shown.rightHandParticle, shown.leftFootParticle, shown.rightFootParticle,
+                shown.specialMoveParticle, shown.superAttackParticle, shown.weapon }.Where(e => e.activeInHierarchy).Select(e => e.name).ToArray();
+            if (effects.Length > 0) line += ", shows " + string.Join(" and ", effects);
+            var animator = go.GetComponent<Animator>();
+            if (animator.lookAtWeight > 0)
+            {
+                var target = Engine.Components<PlayerController>().OrderBy(p => Vector3.Distance(p.transform.position + Vector3.up * 1.5f, animator.lookAtPosition)).First();
+                line += ", looks at " + target.tag;
+            }
+            return line;
         }
 
         // The other online player's part, as it reaches us through the cloud.

@@ -74,14 +74,16 @@ namespace Example
             new("throwConfirm", "HeavyHit2", 0.05f, 1.2f, 0),
         };
 
+        // The particle prefabs that PlayerParticleManager spawns.
+        public static readonly string[] Particles = { "hitParticle1", "hitParticle2", "hitParticle3", "blockParticle", "wallBounceParticle", "downParticle" };
+
         public static readonly List<GameObject> Prefabs = new List<GameObject>();
         public static GameObject Maniquin;
 
         // Builds the prefabs and puts them in Resources under the names that OnlineSpawner.playersName uses.
         public static void Build()
         {
-            var particles = new[] { "hitParticle1", "hitParticle2", "hitParticle3", "blockParticle", "wallBounceParticle", "downParticle" }
-                .ToDictionary(n => n, n => Engine.BuildPrefab(() => Obj(n)));
+            var particles = Particles.ToDictionary(n => n, n => Engine.BuildPrefab(() => Obj(n)));
             Prefabs.Clear();
             for (int i = 0; i < Characters.Length; i++)
             {

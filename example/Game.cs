@@ -11,13 +11,14 @@ namespace Example
         public static void Boot(string prefsFile, Action<string> output)
         {
             Engine.Output = output;
+            AudioSource.OneShotPlayed = clip => output?.Invoke("sound " + clip.name);
             PlayerPrefs.Load(prefsFile);
             Fighters.Build();
             Engine.RegisterScene("Start Scene", Kit.Scene(MenuScenes.StartScene));
             Engine.RegisterScene("Menu", Kit.Scene(MenuScenes.Menu));
             Engine.RegisterScene("History", Kit.Scene(MenuScenes.History));
             foreach (var stage in Stages.Names.Append(Stages.Training).Append(Stages.Final))
-                Engine.RegisterScene(stage, Kit.Scene(Stages.Build));
+                Engine.RegisterScene(stage, Kit.Scene(() => Stages.Build(stage)));
             Engine.Start("Start Scene");
             Engine.Frame();
         }

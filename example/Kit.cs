@@ -19,9 +19,13 @@ namespace Example
         // The scene's panels, for "show".
         public static readonly HashSet<GameObject> Panels = new HashSet<GameObject>();
 
+        // The frame at whose end the last scene was loaded.
+        public static int LoadedFrame = -1;
+
         // A scene builder that starts from an empty scene's wiring.
         public static Action Scene(Action build) => () =>
         {
+            LoadedFrame = Engine.FrameCount;
             OnSelect.Clear();
             Panels.Clear();
             Clicks.Clear();

@@ -2,7 +2,7 @@
 // Unity scenes hold them: the round, pause, arcade, tutorial and training managers, the spawners, the HUD
 // with every text, bar, banner and panel, the tagged objects, the camera, the ground and walls, the
 // helicopter and a rotating prop. The start points are within reach of each other's hitboxes (there is
-// no root motion). Scenery is a blank placeholder.
+// no root motion); so is one wall on two stages only. Scenery is a blank placeholder.
 using System.Linq;
 using Photon.Pun;
 using TMPro;
@@ -19,7 +19,10 @@ namespace Example
         public const string Training = "Training Room";
         public const string Final = "X9";
 
-        public static void Build()
+        // The two stages with a wall within a fighter's reach: behind player 1, and behind player 2.
+        public const string LeftWallStage = "Harbor", RightWallStage = "Dojo";
+
+        public static void Build(string stage)
         {
             var canvas = Obj("Canvas").transform;
             TextMeshProUGUI Label(string name, string text, bool active = true, Transform parent = null) => Text(name, parent ?? canvas, text, active);
@@ -184,8 +187,8 @@ namespace Example
             center.cameraPosition = Obj("CameraPosition", center.transform).At(-2, 0.5f, 0).transform;
 
             Obj("Ground", tag: "Ground").Add<BoxCollider>(b => { b.center = new Vector3(0, -0.25f, 0); b.size = new Vector3(40, 0.5f, 40); });
-            Obj("LeftWall", tag: "Obstacle").At(-6, 0, 0).Add<BoxCollider>(b => { b.center = new Vector3(0, 2, 0); b.size = new Vector3(0.4f, 4, 10); });
-            Obj("RightWall", tag: "Obstacle").At(1.6f, 0, 0).Add<BoxCollider>(b => { b.center = new Vector3(0, 2, 0); b.size = new Vector3(0.4f, 4, 10); });
+            Obj("LeftWall", tag: "Obstacle").At(stage == LeftWallStage ? -1.6f : -6, 0, 0).Add<BoxCollider>(b => { b.center = new Vector3(0, 2, 0); b.size = new Vector3(0.4f, 4, 10); });
+            Obj("RightWall", tag: "Obstacle").At(stage == RightWallStage ? 1.6f : 6, 0, 0).Add<BoxCollider>(b => { b.center = new Vector3(0, 2, 0); b.size = new Vector3(0.4f, 4, 10); });
             Obj("Scenery", tag: "Scene");
 
             var helicopter = Obj("Helicopter").At(-5, 8, 5);

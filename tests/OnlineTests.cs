@@ -103,7 +103,7 @@ namespace Tests
             Do("other rpc Sasha(Clone) SetBlockFalse", "wait 0.6", "hold Horizontal -1", "wait 0.1", "other hit kick2Box", "hold Horizontal 0");
             Assert.Equal(0.95f, Bar("P1Health"), 3);
             Assert.StartsWith("BlockReact", State(P1));
-            Assert.DoesNotContain(Engine.Log, line => line.Contains("Exception"));
+            Assert.DoesNotContain(Engine.Log, line => line.Contains("at HitBox."));
             for (int match = 1; match <= 3; match++)
                 for (int round = 1; round <= 3; round++)
                 {

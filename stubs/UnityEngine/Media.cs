@@ -28,7 +28,14 @@ namespace UnityEngine
         public void Play() { isPlaying = true; isPaused = false; }
         public void Stop() { isPlaying = false; isPaused = false; }
         public void Pause() { if (isPlaying) { isPlaying = false; isPaused = true; } }
-        public void PlayOneShot(AudioClip clip) => oneShots.Add(clip);
+        // Host: hears each one-shot clip as it plays.
+        public static System.Action<AudioClip> OneShotPlayed;
+
+        public void PlayOneShot(AudioClip clip)
+        {
+            oneShots.Add(clip);
+            if (clip != null) OneShotPlayed?.Invoke(clip);
+        }
     }
 
     public static class AudioListener
