@@ -205,16 +205,15 @@ namespace Example
         static string Fighter(GameObject go)
         {
             var looks = go.GetComponent<PlayerCharacteristics>();
-            string line = go.tag + " " + looks.characterName + ": " + go.GetComponent<Animator>().CurrentState;
+            var animator = go.GetComponent<Animator>();
+            string line = go.tag + " " + looks.characterName + ": " + animator.CurrentState;
             var colour = looks.playerMeshObjects.Select(m => m.GetComponent<SkinnedMeshRenderer>().sharedMaterials[0].color)
                 .Select(c => (Color?)c).FirstOrDefault(c => c.Value.r != 1 || c.Value.g != 1 || c.Value.b != 1);
-            if (colour is Color c)
-                line += string.Format(CultureInfo.InvariantCulture, ", recoloured ({0:0.0}, {1:0.0}, {2:0.0})", c.r, c.g, c.b);
+            if (colour is Color c) line += ", recoloured " + Where(new Vector3(c.r, c.g, c.b));
             var shown = go.GetComponent<ShowParticleAndWeapon>();
             var effects = new[] { looks.meshEffect, shown.leftHandParticle, shown.rightHandParticle, shown.leftFootParticle, shown.rightFootParticle,
                 shown.specialMoveParticle, shown.superAttackParticle, shown.weapon }.Where(e => e.activeInHierarchy).Select(e => e.name).ToArray();
             if (effects.Length > 0) line += ", shows " + string.Join(" and ", effects);
-            var animator = go.GetComponent<Animator>();
             if (animator.lookAtWeight > 0)
             {
                 var target = Engine.Components<PlayerController>().OrderBy(p => Vector3.Distance(p.transform.position + Vector3.up * 1.5f, animator.lookAtPosition)).First();
