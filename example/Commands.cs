@@ -214,11 +214,10 @@ namespace Example
             var effects = new[] { looks.meshEffect, shown.leftHandParticle, shown.rightHandParticle, shown.leftFootParticle, shown.rightFootParticle,
                 shown.specialMoveParticle, shown.superAttackParticle, shown.weapon }.Where(e => e.activeInHierarchy).Select(e => e.name).ToArray();
             if (effects.Length > 0) line += ", shows " + string.Join(" and ", effects);
-            if (animator.lookAtWeight > 0)
-            {
-                var target = Engine.Components<PlayerController>().OrderBy(p => Vector3.Distance(p.transform.position + Vector3.up * 1.5f, animator.lookAtPosition)).First();
-                line += ", looks at " + target.tag;
-            }
+            // the other fighter nearest to where its head looks (the winner stands at player 1's point)
+            var target = Engine.Components<PlayerController>().Where(p => p.gameObject != go)
+                .OrderBy(p => Vector3.Distance(p.transform.position + Vector3.up * 1.5f, animator.lookAtPosition)).FirstOrDefault();
+            if (animator.lookAtWeight > 0 && target != null) line += ", looks at " + target.tag;
             return line;
         }
 
