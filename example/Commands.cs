@@ -215,9 +215,9 @@ namespace Example
                 shown.specialMoveParticle, shown.superAttackParticle, shown.weapon }.Where(e => e.activeInHierarchy).Select(e => e.name).ToArray();
             if (effects.Length > 0) line += ", shows " + string.Join(" and ", effects);
             // the other fighter nearest to where its head looks (the winner stands at player 1's point)
-            var target = Engine.Components<PlayerController>().Where(p => p.gameObject != go)
-                .OrderBy(p => Vector3.Distance(p.transform.position + Vector3.up * 1.5f, animator.lookAtPosition)).FirstOrDefault();
-            if (animator.lookAtWeight > 0 && target != null) line += ", looks at " + target.tag;
+            if (animator.lookAtWeight > 0 && Engine.Components<PlayerController>().Where(p => p.gameObject != go)
+                .OrderBy(p => Vector3.Distance(p.transform.position + Vector3.up * 1.5f, animator.lookAtPosition)).FirstOrDefault() is PlayerController target)
+                line += ", looks at " + target.tag;
             return line;
         }
 

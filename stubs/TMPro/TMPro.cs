@@ -42,6 +42,5 @@ namespace TMPro
         }
 
         public void AddOptions(List<string> optionTexts) => options.AddRange(optionTexts.Select(t => new OptionData { text = t }));
-
     }
 }

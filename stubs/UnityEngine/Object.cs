@@ -66,10 +66,10 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new() => (T)Engine.AddComponent(this, new T());
 
-        // Calls the method of that name on every script of the object; what it throws is logged.
-        public void SendMessage(string methodName)
+        // Calls the method of that name on every script of the object, enabled or not; what it throws is logged.
+        public void SendMessage(string methodName, object value = null)
         {
-            foreach (var mb in components.OfType<MonoBehaviour>().ToArray()) Engine.Send(mb, methodName);
+            foreach (var mb in components.OfType<MonoBehaviour>().ToArray()) Engine.Send(mb, methodName, value);
         }
 
         public static GameObject FindGameObjectWithTag(string tag) => Engine.FindWithTag(tag).FirstOrDefault();
