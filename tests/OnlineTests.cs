@@ -93,10 +93,12 @@ namespace Tests
             Do("press Cancel2");
             Assert.Equal(1, Time.timeScale);
 
-            Do("other hit lightKickBox", "wait 0.1");
+            // her hit's RPC runs on her copy and, as it reaches us, on ours: her bar and the particle come once
+            Do("other hit lightKickBox", "other rpc lightKickBox HitBoxHitTheOpponent", "wait 0.1");
             Assert.Equal(0.95f, Bar("P1Health"), 3);
             Assert.Equal("Hit2", State(P1));
             Assert.Equal(0.03f, Bar("P2SuperBar"), 3);
+            Assert.Single(Engine.Components<Transform>(), t => t.name == "hitParticle1(Clone)");
             Do("wait 0.6", "other rpc Sasha(Clone) SetBlockTrue", "press N", "wait 0.3");
             Assert.Equal(1f, Bar("P2Health"));
             Assert.Single(Engine.Components<Transform>(), t => t.name == "blockParticle(Clone)");

@@ -825,9 +825,9 @@ public class RoundManager : MonoBehaviour
         if (Menu.isOnline)
         {
             if(PhotonLobby.IamTheServer)
-                photonView.RPC("PlayerWinOnlineMatchUpdate", RpcTarget.All);
+                PlayerWinOnlineMatchUpdate();
             if (!PhotonLobby.IamTheServer)
-                photonView.RPC("PlayerLoseOnlineMatchUpdate", RpcTarget.All);
+                PlayerLoseOnlineMatchUpdate();
         }
     }
 
@@ -965,9 +965,9 @@ public class RoundManager : MonoBehaviour
         if (Menu.isOnline)
         {
             if (PhotonLobby.IamTheServer)
-                photonView.RPC("PlayerLoseOnlineMatchUpdate", RpcTarget.All);
+                PlayerLoseOnlineMatchUpdate();
             if (!PhotonLobby.IamTheServer)
-                photonView.RPC("PlayerWinOnlineMatchUpdate", RpcTarget.All);
+                PlayerWinOnlineMatchUpdate();
         }
     }
 

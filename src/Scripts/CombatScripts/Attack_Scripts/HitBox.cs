@@ -191,7 +191,7 @@ public class HitBox : MonoBehaviour
             {
                 if (Menu.isOffline)
                     UpdateSuperBar();
-                else
+                else if (playerController.photonView.IsMine)
                     photonView.RPC("UpdateSuperBar", RpcTarget.All);
             }
         }
@@ -652,7 +652,7 @@ public class HitBox : MonoBehaviour
             {
                 InstatieteHitParticle1();
             }
-            else
+            else if (playerController.photonView.IsMine)
             {
                 photonView.RPC("InstatieteHitParticle1", RpcTarget.All);
             }
@@ -664,7 +664,7 @@ public class HitBox : MonoBehaviour
             {
                 InstatieteHitParticle2();
             }
-            else
+            else if (playerController.photonView.IsMine)
             {
                 photonView.RPC("InstatieteHitParticle2", RpcTarget.All);
             }
@@ -676,7 +676,7 @@ public class HitBox : MonoBehaviour
             {
                 InstatieteHitParticle3();
             }
-            else
+            else if (playerController.photonView.IsMine)
             {
                 photonView.RPC("InstatieteHitParticle3", RpcTarget.All);
             }
