@@ -158,7 +158,7 @@ public class PlayerController : MonoBehaviourPun
     string[] joystickNames;
     bool useFirstController;
 
-    System.Collections.IEnumerator VibrateMyController()
+    IEnumerator VibrateMyController()
     {
         enemy.GetComponent<PlayerController>().StopCoroutine("JoystickVibratingTime");
         enemy.GetComponent<PlayerController>().StartCoroutine("JoystickVibratingTime");
@@ -197,7 +197,7 @@ public class PlayerController : MonoBehaviourPun
         StartCoroutine("VibrateMyController");
     }
 
-    System.Collections.IEnumerator VibrateOpponentController()
+    IEnumerator VibrateOpponentController()
     {
         StopCoroutine("JoystickVibratingTime");
         StartCoroutine("JoystickVibratingTime");
@@ -241,7 +241,7 @@ public class PlayerController : MonoBehaviourPun
         }
     }
 
-    System.Collections.IEnumerator JoystickVibratingTime()
+    IEnumerator JoystickVibratingTime()
     {
         controllerIsVibrating = true;
         yield return new WaitForSeconds(0.5f);
@@ -274,7 +274,7 @@ public class PlayerController : MonoBehaviourPun
         StartCoroutine("VibratePlayer2OnlineController");
     }
 
-    System.Collections.IEnumerator VibratePlayer1OnlineController()
+    IEnumerator VibratePlayer1OnlineController()
     {
         if (PhotonLobby.IamTheServer && Configurations.vibration && joystickNames.Length >= 1)
         {
@@ -288,7 +288,7 @@ public class PlayerController : MonoBehaviourPun
         }
     }
 
-    System.Collections.IEnumerator VibratePlayer2OnlineController()
+    IEnumerator VibratePlayer2OnlineController()
     {
         if (!PhotonLobby.IamTheServer && Configurations.vibration && joystickNames.Length >= 1)
         {
@@ -321,7 +321,7 @@ public class PlayerController : MonoBehaviourPun
         playerAnimator = GetComponent<Animator>();
         enemyAnimator = enemy.GetComponent<Animator>();
 
-        cameraController = FindObjectOfType<CameraController>().GetComponent<CameraController>();
+        cameraController = FindObjectOfType<CameraController>();
         hitBoxManager = GetComponent<HitBoxManager>();
         playerSoundManager = GetComponent<PlayerSoundManager>();
         roundManager = FindObjectOfType<RoundManager>();

@@ -60,9 +60,8 @@ public class CharacterSelect : MonoBehaviour
         int newRandomCharacterPosition = Random.Range(0, 13);
 
         if (ArcadeModeManager.characterPositions[newRandomCharacterPosition] != 99) {
-            int newRandomPosition = newRandomCharacterPosition;
             ArcadeModeManager.characterPositions[newRandomCharacterPosition] = 99;
-            Menu.player2Position = newRandomPosition;
+            Menu.player2Position = newRandomCharacterPosition;
         } else {
             SelectRandomCharacter();
         }

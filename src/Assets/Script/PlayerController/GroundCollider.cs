@@ -38,7 +38,7 @@ public class GroundCollider : MonoBehaviour
                     playDownSoun = false;
                     StartCoroutine("ActivePlayDownSound");
                     playerSoundManager.PlaySoundOneShot(playerSoundManager.downSound);
-                    playerParticleManager.InstatieteParticle(playerParticleManager.downParticle,new Vector3(player.transform.position.x,player.transform.position.y,player.transform.position.z), player.transform.rotation);
+                    playerParticleManager.InstatieteParticle(playerParticleManager.downParticle, player.transform.position, player.transform.rotation);
                     playerController.CallVibrateMyController();
                 }
                

@@ -120,7 +120,7 @@ public class HitBox : MonoBehaviour
     [PunRPC]
     void SetConfigurations()
     {
-        roundManager = FindObjectOfType<RoundManager>().GetComponent<RoundManager>();
+        roundManager = FindObjectOfType<RoundManager>();
         healthUpdate = transform.parent.parent.GetComponent<HealthUpdate>();
         if (transform.parent.parent.tag == "Player1")
         {
@@ -728,10 +728,9 @@ public class HitBox : MonoBehaviour
 
     void PlayAnimation(string stateAnimation)
     {
-        string animation = stateAnimation;
         if (Menu.isOffline)
         {
-            PlayOpponentAnimation(animation);
+            PlayOpponentAnimation(stateAnimation);
         }
         else
         {
@@ -739,7 +738,7 @@ public class HitBox : MonoBehaviour
             {
                 try
                 {
-                    photonView.RPC("PlayOpponentAnimation", RpcTarget.All, animation);
+                    photonView.RPC("PlayOpponentAnimation", RpcTarget.All, stateAnimation);
                 }
                 catch (System.NullReferenceException e)
                 {

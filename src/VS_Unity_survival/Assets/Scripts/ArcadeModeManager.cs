@@ -74,16 +74,15 @@ public class ArcadeModeManager : MonoBehaviour
 
     public void SelectRandomCharacter()
     {
-        int randomCharacter = Random.Range(0, 12);         
-        if (characterPositions[randomCharacter] != 99)    
-        {                                                
-            int position = randomCharacter;                 
-            characterPositions[randomCharacter] = 99;    
-            Menu.player2Position = position;            
-        }                                              
-        else                                        
-        {                                              
-            SelectRandomCharacter();                
+        int randomCharacter = Random.Range(0, 12);
+        if (characterPositions[randomCharacter] != 99)
+        {
+            characterPositions[randomCharacter] = 99;
+            Menu.player2Position = randomCharacter;
+        }
+        else
+        {
+            SelectRandomCharacter();
         }
     }
 
@@ -92,10 +91,9 @@ public class ArcadeModeManager : MonoBehaviour
         int randomStage = Random.Range(0, 10);
         if (stagePosition[randomStage] != 99)
         {
-            int position = randomStage; 
             stagePosition[randomStage] = 99;
-            menuPause.loadingPanel.SetActive(true); 
-            SceneManager.LoadScene(stageNames[position]);
+            menuPause.loadingPanel.SetActive(true);
+            SceneManager.LoadScene(stageNames[randomStage]);
         }
         else
         {

@@ -34,16 +34,14 @@ public class OfflineSpawner : MonoBehaviour
 
         if (Menu.isOffline)
         {
-            GameObject childPlayer1;
-            childPlayer1 = Instantiate(players[Menu.player1Position], player1Starpoint.transform.position, Quaternion.identity);
+            GameObject childPlayer1 = Instantiate(players[Menu.player1Position], player1Starpoint.transform.position, Quaternion.identity);
             childPlayer1.transform.tag = "Player1";
             player1Name.text = childPlayer1.GetComponent<PlayerCharacteristics>().characterName;
             childPlayer1.GetComponent<ArtificialInteligence>().enabled = false;
 
             if (!Menu.training)
             {
-                GameObject childPlayer2;
-                childPlayer2 = Instantiate(players[Menu.player2Position], player2Starpoint.transform.position, Quaternion.identity);
+                GameObject childPlayer2 = Instantiate(players[Menu.player2Position], player2Starpoint.transform.position, Quaternion.identity);
                 childPlayer2.transform.tag = "Player2";
                 player2Name.text = childPlayer2.GetComponent<PlayerCharacteristics>().characterName;
 
@@ -54,8 +52,7 @@ public class OfflineSpawner : MonoBehaviour
             }
             else if (Menu.training)
             {
-                GameObject childPlayer2;
-                childPlayer2 = Instantiate(FindObjectOfType<TrainingMode>().maniquin, player2Starpoint.transform.position, Quaternion.identity);
+                GameObject childPlayer2 = Instantiate(FindObjectOfType<TrainingMode>().maniquin, player2Starpoint.transform.position, Quaternion.identity);
                 childPlayer2.transform.tag = "Player2";
                 player2Name.text = childPlayer2.GetComponent<PlayerCharacteristics>().characterName;
 
