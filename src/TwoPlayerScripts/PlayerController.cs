@@ -796,7 +796,7 @@ public class PlayerController : MonoBehaviourPun
 
                 playersDistance = Vector3.Distance(transform.position, enemy.transform.position);
 
-                if (playersDistance <= 5)
+                if (playersDistance <= maxDistance)
                 {
                     PlayAnimation("DashBack");
                     StartCoroutine(SetMoveFalseAndTrue(0.7f));

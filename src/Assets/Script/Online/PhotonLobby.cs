@@ -96,7 +96,7 @@ public class PhotonLobby : MonoBehaviourPunCallbacks
         Debug.Log("Client Successully joined a Room");
 
 
-        if (PhotonNetwork.CurrentRoom.PlayerCount == 2)
+        if (PhotonNetwork.CurrentRoom.PlayerCount == maxPlayerPerRoom)
         {
            waitingStatusText.text = "Opponent Found";
            Debug.Log("Match is ready do Begin");
@@ -116,7 +116,7 @@ public class PhotonLobby : MonoBehaviourPunCallbacks
 
     public override void OnPlayerEnteredRoom(Player newPlayer)
     {
-        if (PhotonNetwork.CurrentRoom.PlayerCount == 2)
+        if (PhotonNetwork.CurrentRoom.PlayerCount == maxPlayerPerRoom)
         {
             
             PhotonNetwork.CurrentRoom.IsOpen = false;

@@ -88,7 +88,7 @@ public class ArcadeModeManager : MonoBehaviour
 
     private void SelectRandomStage()
     {
-        int randomStage = Random.Range(0, 10);
+        int randomStage = Random.Range(0, stagePosition.Length);
         if (stagePosition[randomStage] != 99)
         {
             stagePosition[randomStage] = 99;
