@@ -103,7 +103,7 @@ public class PlayerController : MonoBehaviourPun
         else if (playersActivated && (artificialInteligence.enabled || Menu.training))
         {
             StartCoroutine("LookAtEnemy");
-            SetSphereColliderOff();
+            SetCapsuleColliderOff();
 
             if (!RoundManager.playersMove)
             {
@@ -405,7 +405,7 @@ public class PlayerController : MonoBehaviourPun
             }
         }
 
-        SetSphereColliderOff();
+        SetCapsuleColliderOff();
 
         if (!RoundManager.playersMove)
         {
@@ -1588,7 +1588,7 @@ public class PlayerController : MonoBehaviourPun
         }
     }
 
-    void SetSphereColliderOff()
+    void SetCapsuleColliderOff()
     {
         if (EnemyIsPlaying("ThrowReaction") && isPlaying("ThrowConfirm"))
         {
