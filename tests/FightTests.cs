@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Jobs 11 to 20: a stage, its fighters and a whole offline match.
+    // A stage, its fighters and a whole offline match.
     public class FightTests : Harness
     {
         static TextMeshProUGUI Text(string name) => Find<TextMeshProUGUI>(name);

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Jobs 1 to 10: the title, the menus and the story, through the example's scenes and commands.
+    // The title, the menus and the story, through the example's scenes and commands.
     public class MenuTests : Harness
     {
         static bool Playing(string music) => Find<AudioSource>(music).isPlaying;

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Jobs 21 to 24: the arcade run, free training, the tutorial and the pause menu.
+    // The arcade run, free training, the tutorial and the pause menu.
     public class ModeTests : Harness
     {
         static TextMeshProUGUI Text(string name) => Find<TextMeshProUGUI>(name);

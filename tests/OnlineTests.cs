@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Jobs 25 to 28: the name, matchmaking, an online match and a lost opponent, with the other player acted
+    // The name, matchmaking, an online match and a lost opponent, with the other player acted
     // through the Photon stand-in's server side.
     public class OnlineTests : Harness
     {

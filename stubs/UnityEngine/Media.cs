@@ -1,6 +1,6 @@
 // Stand-ins for Unity's audio (AudioSource, AudioClip, AudioListener), mesh renderers and materials, and
 // the Resources folder: nothing is heard or drawn; each keeps what is set (what plays, the one-shot clips,
-// the volume, colours) so that a job's effect can be read.
+// the volume, colours) so that what the game did can be read.
 using System.Collections.Generic;
 using System.Linq;
 
