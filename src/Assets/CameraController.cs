@@ -18,8 +18,8 @@ public class CameraController : MonoBehaviour
     private GameObject player1;
     private GameObject player2;
 
-    private Animator player1Controller;
-    private Animator player2Controller;
+    private Animator player1Animator;
+    private Animator player2Animator;
 
     private Transform cameraStartPosition;
 
@@ -50,20 +50,20 @@ public class CameraController : MonoBehaviour
 
         if (playersActivated && player1 != null && player2 != null)
         {
-            if (!player1Controller.GetCurrentAnimatorStateInfo(0).IsName("Intro") &&
-                !player2Controller.GetCurrentAnimatorStateInfo(0).IsName("Intro") &&
-                !player1Controller.GetCurrentAnimatorStateInfo(0).IsName("Victory") &&
-                !player2Controller.GetCurrentAnimatorStateInfo(0).IsName("Victory"))
+            if (!player1Animator.GetCurrentAnimatorStateInfo(0).IsName("Intro") &&
+                !player2Animator.GetCurrentAnimatorStateInfo(0).IsName("Intro") &&
+                !player1Animator.GetCurrentAnimatorStateInfo(0).IsName("Victory") &&
+                !player2Animator.GetCurrentAnimatorStateInfo(0).IsName("Victory"))
             {
                 FallowCameraPosition();
             }
-            else if (player1Controller.GetCurrentAnimatorStateInfo(0).IsName("Intro") ||
-                     player2Controller.GetCurrentAnimatorStateInfo(0).IsName("Intro"))
+            else if (player1Animator.GetCurrentAnimatorStateInfo(0).IsName("Intro") ||
+                     player2Animator.GetCurrentAnimatorStateInfo(0).IsName("Intro"))
             {
                 FallowCameraIntroPosition();
             }
-            else if (player1Controller.GetCurrentAnimatorStateInfo(0).IsName("Victory") ||
-                     player2Controller.GetCurrentAnimatorStateInfo(0).IsName("Victory"))
+            else if (player1Animator.GetCurrentAnimatorStateInfo(0).IsName("Victory") ||
+                     player2Animator.GetCurrentAnimatorStateInfo(0).IsName("Victory"))
             {
                 FallowCameraVictoryPosition();
             }
@@ -88,8 +88,8 @@ public class CameraController : MonoBehaviour
         centerPosition = FindObjectOfType<CenterPosition>();
         player1Transform = GameObject.FindGameObjectWithTag("Player1").transform;
         player2Transform = GameObject.FindGameObjectWithTag("Player2").transform;
-        player1Controller = GameObject.FindGameObjectWithTag("Player1").GetComponent<Animator>();
-        player2Controller = GameObject.FindGameObjectWithTag("Player2").GetComponent<Animator>();
+        player1Animator = GameObject.FindGameObjectWithTag("Player1").GetComponent<Animator>();
+        player2Animator = GameObject.FindGameObjectWithTag("Player2").GetComponent<Animator>();
 
 
     }
@@ -97,37 +97,37 @@ public class CameraController : MonoBehaviour
     void FallowCameraPosition()
     {
         if (RoundManager.cameraFallowPosition && !RoundManager.forceCameratoBeInStartPosition &&
-                 !player1Controller.GetCurrentAnimatorStateInfo(0).IsName("ThrowConfirm") &&
-                 !player2Controller.GetCurrentAnimatorStateInfo(0).IsName("ThrowConfirm") &&
-                 !player1Controller.GetCurrentAnimatorStateInfo(0).IsName("SuperConfirm") &&
-                 !player2Controller.GetCurrentAnimatorStateInfo(0).IsName("SuperConfirm") &&
-                 !player1Controller.GetCurrentAnimatorStateInfo(0).IsName("SuperAttack") &&
-                 !player2Controller.GetCurrentAnimatorStateInfo(0).IsName("SuperAttack"))
+                 !player1Animator.GetCurrentAnimatorStateInfo(0).IsName("ThrowConfirm") &&
+                 !player2Animator.GetCurrentAnimatorStateInfo(0).IsName("ThrowConfirm") &&
+                 !player1Animator.GetCurrentAnimatorStateInfo(0).IsName("SuperConfirm") &&
+                 !player2Animator.GetCurrentAnimatorStateInfo(0).IsName("SuperConfirm") &&
+                 !player1Animator.GetCurrentAnimatorStateInfo(0).IsName("SuperAttack") &&
+                 !player2Animator.GetCurrentAnimatorStateInfo(0).IsName("SuperAttack"))
         {
             transform.position = centerPosition.cameraPosition.position;
         }
-        else if (player1Controller.GetCurrentAnimatorStateInfo(0).IsName("SuperConfirm"))
+        else if (player1Animator.GetCurrentAnimatorStateInfo(0).IsName("SuperConfirm"))
         {
             transform.position = player1.GetComponent<PlayerCharacteristics>().cameraSuperPosition.position;
       
         }
-        else if (player1Controller.GetCurrentAnimatorStateInfo(0).IsName("SuperAttack"))
+        else if (player1Animator.GetCurrentAnimatorStateInfo(0).IsName("SuperAttack"))
         {
             transform.position = player1.GetComponent<PlayerCharacteristics>().cameraSuperAttackPosition.position;
   
         }
-        else if (player2Controller.GetCurrentAnimatorStateInfo(0).IsName("SuperConfirm"))
+        else if (player2Animator.GetCurrentAnimatorStateInfo(0).IsName("SuperConfirm"))
         {
             transform.position = player2.GetComponent<PlayerCharacteristics>().cameraSuperPosition.position;
  
         }
-        else if (player2Controller.GetCurrentAnimatorStateInfo(0).IsName("SuperAttack"))
+        else if (player2Animator.GetCurrentAnimatorStateInfo(0).IsName("SuperAttack"))
         {
             transform.position = player2.GetComponent<PlayerCharacteristics>().cameraSuperAttackPosition.position;
         
         }
-        else if (player1Controller.GetCurrentAnimatorStateInfo(0).IsName("ThrowConfirm") ||
-                 player2Controller.GetCurrentAnimatorStateInfo(0).IsName("ThrowConfirm"))
+        else if (player1Animator.GetCurrentAnimatorStateInfo(0).IsName("ThrowConfirm") ||
+                 player2Animator.GetCurrentAnimatorStateInfo(0).IsName("ThrowConfirm"))
         {
             transform.position = this.transform.position;
         }
@@ -142,7 +142,7 @@ public class CameraController : MonoBehaviour
 
     void FallowCameraIntroPosition()
     {
-        if (player1Controller.GetCurrentAnimatorStateInfo(0).IsName("Intro"))
+        if (player1Animator.GetCurrentAnimatorStateInfo(0).IsName("Intro"))
         {
             if(RoundManager.p1CameraFirstIntroPosition)
             {
@@ -155,7 +155,7 @@ public class CameraController : MonoBehaviour
             transform.LookAt(new Vector3(player1.transform.position.x, 
                 player1.transform.position.y + 1f, player1.transform.position.z));
         }
-        else if (player2Controller.GetCurrentAnimatorStateInfo(0).IsName("Intro"))
+        else if (player2Animator.GetCurrentAnimatorStateInfo(0).IsName("Intro"))
         {
             if (RoundManager.p2CameraFirstIntroPosition)
             {
@@ -172,7 +172,7 @@ public class CameraController : MonoBehaviour
 
     void FallowCameraVictoryPosition()
     {
-        if (player1Controller.GetCurrentAnimatorStateInfo(0).IsName("Victory"))
+        if (player1Animator.GetCurrentAnimatorStateInfo(0).IsName("Victory"))
         {
             if (RoundManager.p1CameraFirstVictoryPosition)
             {
@@ -185,7 +185,7 @@ public class CameraController : MonoBehaviour
             transform.LookAt(new Vector3(player1.transform.position.x,
                 player1.transform.position.y + 1f, player1.transform.position.z));
         }
-        else if (player2Controller.GetCurrentAnimatorStateInfo(0).IsName("Victory"))
+        else if (player2Animator.GetCurrentAnimatorStateInfo(0).IsName("Victory"))
         {
             if (RoundManager.p2CameraFirstVictoryPosition)
             {
