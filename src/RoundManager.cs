@@ -848,7 +848,7 @@ public class RoundManager : MonoBehaviour
     {
         try
         {
-            int selectRandomStageNumbers = UnityEngine.Random.Range(0, 12);
+            int selectRandomStageNumbers = Random.Range(0, 12);
 
             if (StageSelect.onlineStageNumber != selectRandomStageNumbers && PhotonLobby.IamTheServer && !onlinePlayAgainAlreadySelected)
             {

@@ -223,7 +223,7 @@ public class HitBox : MonoBehaviour
                     {
                         photonView.RPC("InstatieteBlockParticle", RpcTarget.All);
                     }
-                    catch (System.NullReferenceException e)
+                    catch (NullReferenceException e)
                     {
                         return;
                     }
@@ -244,7 +244,7 @@ public class HitBox : MonoBehaviour
                     {
                         photonView.RPC("TakeDamage", RpcTarget.All);
                     }
-                    catch (System.NullReferenceException)
+                    catch (NullReferenceException)
                     {
                     }
                 }
@@ -277,7 +277,7 @@ public class HitBox : MonoBehaviour
                     {
                         photonView.RPC("CallHitSound", RpcTarget.All);
                     }
-                    catch (System.NullReferenceException)
+                    catch (NullReferenceException)
                     {
                     }
                 }
@@ -303,7 +303,7 @@ public class HitBox : MonoBehaviour
                             photonView.RPC("TakeDamage", RpcTarget.All);
 
                         }
-                        catch (System.NullReferenceException)
+                        catch (NullReferenceException)
                         {
                         }
                     }
@@ -321,7 +321,7 @@ public class HitBox : MonoBehaviour
                         {
                             photonView.RPC("PlayOpponentHitAnimation", RpcTarget.All);
                         }
-                        catch (System.NullReferenceException)
+                        catch (NullReferenceException)
                         {
                         }
                     }
@@ -339,7 +339,7 @@ public class HitBox : MonoBehaviour
                         {
                             photonView.RPC("CallHitSound", RpcTarget.All);
                         }
-                        catch (System.NullReferenceException)
+                        catch (NullReferenceException)
                         {
                         }
                     }
@@ -362,7 +362,7 @@ public class HitBox : MonoBehaviour
                             photonView.RPC("TakeDamage", RpcTarget.All);
 
                         }
-                        catch (System.NullReferenceException)
+                        catch (NullReferenceException)
                         {
                         }
                     }
@@ -380,7 +380,7 @@ public class HitBox : MonoBehaviour
                         {
                             photonView.RPC("CallHitSound", RpcTarget.All);
                         }
-                        catch (System.NullReferenceException)
+                        catch (NullReferenceException)
                         {
                         }
                     }
@@ -458,7 +458,7 @@ public class HitBox : MonoBehaviour
                 {
                     photonView.RPC("RoundCheckInformations", RpcTarget.All);
                 }
-                catch (System.NullReferenceException)
+                catch (NullReferenceException)
                 {
                 }
             }
@@ -720,7 +720,7 @@ public class HitBox : MonoBehaviour
         {
             enemyAnimator.Play(state);
         }
-        catch (System.NullReferenceException e)
+        catch (NullReferenceException e)
         {
             return;
         }
@@ -740,7 +740,7 @@ public class HitBox : MonoBehaviour
                 {
                     photonView.RPC("PlayOpponentAnimation", RpcTarget.All, stateAnimation);
                 }
-                catch (System.NullReferenceException e)
+                catch (NullReferenceException e)
                 {
                     return;
                 }

@@ -37,7 +37,7 @@ public class InGamePhotonLobby : MonoBehaviourPunCallbacks
             menuPause.onlinePlayAgainPanel.SetActive(true);
             onlinePlayAgainButton.interactable = false;
         }
-        catch (System.Exception)
+        catch (Exception)
         {
 
         }
