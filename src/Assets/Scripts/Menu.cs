@@ -471,7 +471,7 @@ public class Menu : MonoBehaviour
             nameInputPanel.SetActive(true);
         }
 
-        catch (Exception E)
+        catch (Exception)
         {
             findOpponentPanel.SetActive(false);
             onlinePanel.SetActive(false);
@@ -489,7 +489,7 @@ public class Menu : MonoBehaviour
         }
 
 
-        catch (Exception E)
+        catch (Exception)
         {
             waitingForOpponentPanel.SetActive(false);
             onlinePanel.SetActive(false);

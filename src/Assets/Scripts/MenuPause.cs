@@ -290,7 +290,7 @@ public class MenuPause : MonoBehaviour
             inGamePhotonLobby.LeaveRoom();
         }
 
-        catch (System.Exception E)
+        catch (System.Exception)
         {
 
         }

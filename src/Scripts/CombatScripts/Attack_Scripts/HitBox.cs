@@ -223,7 +223,7 @@ public class HitBox : MonoBehaviour
                     {
                         photonView.RPC("InstatieteBlockParticle", RpcTarget.All);
                     }
-                    catch (NullReferenceException e)
+                    catch (NullReferenceException)
                     {
                         return;
                     }
@@ -720,7 +720,7 @@ public class HitBox : MonoBehaviour
         {
             enemyAnimator.Play(state);
         }
-        catch (NullReferenceException e)
+        catch (NullReferenceException)
         {
             return;
         }
@@ -740,7 +740,7 @@ public class HitBox : MonoBehaviour
                 {
                     photonView.RPC("PlayOpponentAnimation", RpcTarget.All, stateAnimation);
                 }
-                catch (NullReferenceException e)
+                catch (NullReferenceException)
                 {
                     return;
                 }
