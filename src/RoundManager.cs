@@ -683,7 +683,7 @@ public class RoundManager : MonoBehaviour
             else if (PhotonLobby.IamTheServer)
                 photonView.RPC("Player2WinTheMatch", RpcTarget.All);
         }
-        else if (!p1VictoryPoints[roundNumbers -1].activeInHierarchy && !p2VictoryPoints[roundNumbers - 1].activeInHierarchy)
+        else if (!player1Win && !p1VictoryPoints[roundNumbers -1].activeInHierarchy && !p2VictoryPoints[roundNumbers - 1].activeInHierarchy)
         {
             if (Menu.isOffline)
                 StartCoroutine("BeginRound");

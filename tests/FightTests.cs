@@ -159,10 +159,19 @@ namespace Tests
 
             Do("hold Horizontal2 0", "wait 1.5");
             SetBar("P1Health", 0.2f);
-            bool slow = false;
+            // a quick super: its move lock is over before its hit, then the confirm holds player 1 until the super attack
+            P1.GetComponent<HitBoxManager>().superTime = 0.1f;
+            bool slow = false, acted = false;
             Do("press O");
-            for (int i = 0; i < 200; i++) { Engine.Frame(); slow |= Time.timeScale < 0.01f; }
+            for (int i = 0; i < 200; i++)
+            {
+                if (State(P2) == "SuperHit" && State(P1) == "Super") Do("press N");
+                else Engine.Frame();
+                slow |= Time.timeScale < 0.01f;
+                acted |= State(P1) == "LightPunch";
+            }
             Assert.True(slow);
+            Assert.False(acted);
             Assert.Equal(1f, Time.timeScale);
             Assert.False(Script<RoundManager>().p1Super);
             Assert.True(Exists("hitParticle3(Clone)"));
@@ -188,6 +197,15 @@ namespace Tests
             Do("press Joy2-button 3", "wait 0.3");
             Assert.Equal("Die", State(P1));
             Assert.True(Heard(P1, "dieSound"));
+
+            // a killing blow in player 2's super: no die sound, and its hit sound once
+            UntilFight();
+            SetBar("P1Health", 0.03f);
+            SetBar("P2Health", 0.2f);
+            int hits = P2.GetComponent<AudioSource>().oneShots.Count(c => c.name == "hitSound2");
+            Do("press Joy2-button 4", "wait 0.3");
+            Assert.Equal(0f, Bar("P1Health"));
+            Assert.Equal(hits + 1, P2.GetComponent<AudioSource>().oneShots.Count(c => c.name == "hitSound2"));
         }
 
         [Fact]
@@ -242,6 +260,11 @@ namespace Tests
             Script<RoundManager>().time = 0.5f;
             Do("wait 4");
             Assert.True(Active("p1VictoryPoint2") && Active("p2VictoryPoint2"));
+            // the double K.O. starts the next round once: one Ready
+            var announcer = Object("RoundManager").GetComponent<AudioSource>();
+            int readies = announcer.oneShots.Count(c => c.name == "ready");
+            UntilFight();
+            Assert.Equal(readies + 1, announcer.oneShots.Count(c => c.name == "ready"));
         }
 
         [Fact]
@@ -382,6 +405,11 @@ namespace Tests
             Assert.True(boxes.crouchBox.activeSelf && !boxes.standBox.activeSelf);
             Do("hold Vertical2 0", "wait 0.8", "press K", "wait 0.45", "press K", "wait 0.25");
             Assert.True(boxes.lowBox.activeSelf && !boxes.standBox.activeSelf);
+
+            // player 2 has no weapon: its hand still shows its particle
+            Do("wait 3", "press Joy2-button 3", "wait 0.05");
+            var unarmed = P2.GetComponent<ShowParticleAndWeapon>();
+            Assert.True(unarmed.rightHandParticle.activeSelf && !unarmed.weapon.activeSelf);
         }
 
         [Fact]

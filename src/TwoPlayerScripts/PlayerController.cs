@@ -1575,6 +1575,10 @@ public class PlayerController : MonoBehaviourPun
                 StartCoroutine(CallHitbox("SuperConfirm", hitBoxManager.superConfirmBox, hitBoxManager.superConfirmBoxTime));
                 StartCoroutine(CallPlayAttackSound2(hitBoxManager.superConfirmBoxTime, "SuperConfirm"));
             }
+            else
+            {
+                givingSuperAttack = false;
+            }
         }
     }
 
@@ -1815,12 +1819,10 @@ public class PlayerController : MonoBehaviourPun
             && !isPlaying("SuperHit") && !isPlaying("SuperAttack") && !isPlaying("SuperConfirmHit") && !isPlaying("WallBounce") && !isPlaying("Die") && !isPlaying("AirSuperHit")
             && !isPlaying("BlockBreak"))
         {
-            givingSuperAttack = false;
             return true;
         }
         else
         {
-            givingSuperAttack = true;
             return false;
         }
     }

@@ -60,11 +60,8 @@ public class ShowParticleAndWeapon : MonoBehaviour
     //Update is also called every frame to check each animation
     private void Update()
     {
-        //if this player has weapon, check the weapon
-        if (hasWeapon)
-        {
-            CheckWeaponAndParticle();
-        }
+        //check the hand and foot particles, and the weapon if this player has one
+        CheckWeaponAndParticle();
     }
 
     //CheckWeaponAndParticle is to check which hand, foot and weapon animations are playing
@@ -107,7 +104,7 @@ public class ShowParticleAndWeapon : MonoBehaviour
             leftFootParticle.SetActive(false);
         }
 
-        if (isPlaying(weaponAnimations[0], weaponAnimations[1], weaponAnimations[2], weaponAnimations[3], weaponAnimations[4]))
+        if (hasWeapon && isPlaying(weaponAnimations[0], weaponAnimations[1], weaponAnimations[2], weaponAnimations[3], weaponAnimations[4]))
         {
             weapon.SetActive(true);
         }

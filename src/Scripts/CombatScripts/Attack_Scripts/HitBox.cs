@@ -434,9 +434,9 @@ public class HitBox : MonoBehaviour
                 }
             }
 
-            else if (transform.parent.parent.tag == "Player2" && !animator.GetCurrentAnimatorStateInfo(0).IsName("Super") && !animator.GetCurrentAnimatorStateInfo(0).IsName("SuperAttack"))
+            else if (transform.parent.parent.tag == "Player2")
             {
-                if (RoundManager.playP1DieSound == true)
+                if (RoundManager.playP1DieSound == true && !animator.GetCurrentAnimatorStateInfo(0).IsName("Super") && !animator.GetCurrentAnimatorStateInfo(0).IsName("SuperAttack"))
                 {
                     RoundManager.playP1DieSound = false;
                     enemy.GetComponent<PlayerSoundManager>().PlaySoundOneShot(enemy.GetComponent<PlayerSoundManager>().dieSound);
