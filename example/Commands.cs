@@ -170,6 +170,12 @@ namespace Example
                 var forward = go.transform.forward;
                 return "helicopter at " + Where(go.transform.position) + " heading " + Math.Round((Math.Atan2(forward.x, forward.z) * 180 / Math.PI + 360) % 360) + "°";
             }
+            if (go.GetComponent<RotateScript>() != null)
+            {
+                // the loader spins clockwise about its z axis; its text is below it
+                descend = true;
+                return go.name + " spun " + Math.Round((-2 * Math.Atan2(go.transform.rotation.z, go.transform.rotation.w) * 180 / Math.PI + 720) % 360) + "°";
+            }
             if (go.GetComponent<RotateObject>() is RotateObject prop)
             {
                 // the angle about the axis it spins on

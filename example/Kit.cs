@@ -79,7 +79,7 @@ namespace Example
         public static AudioSource Audio(string name, Transform parent = null, string tag = null, string clip = null) =>
             Obj(name, parent, true, tag).Add<AudioSource>(a => { if (clip != null) a.clip = new AudioClip(clip); });
 
-        public static AudioClip Clip(string name) => new AudioClip(name);
+        public static AudioClip Clip(string name, float length = 0) => new AudioClip(name, length);
 
         public static UnityEngine.EventSystems.EventSystem EventSystem(GameObject firstSelected) =>
             Obj("EventSystem").Add<UnityEngine.EventSystems.EventSystem>(e => e.firstSelectedGameObject = firstSelected);

@@ -13,11 +13,11 @@ namespace Example
     {
         public static void StartScene()
         {
-            var startGame = Obj("StartGame").Add<StartGame>(s => s.confirmSound = Clip("confirm"));
+            var startGame = Obj("StartGame").Add<StartGame>(s => s.confirmSound = Clip("confirm", 0.5f));
             startGame.gameObject.Add<AudioSource>();
             var canvas = Obj("Canvas").transform;
             startGame.pressAnyKeyText = Text("pressAnyKeyText", canvas, "Press Any Key").gameObject;
-            startGame.radiusLoading = Obj("radiusLoading", canvas).Add<RotateScript>().gameObject;
+            startGame.radiusLoading = Obj("radiusLoading", canvas).Add<RotateScript>(r => r.rotateSpeed = 360).gameObject;
             Text("loadingText", startGame.radiusLoading.transform, "Loading...");
         }
 

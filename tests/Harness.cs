@@ -76,17 +76,17 @@ namespace Tests
 
         // Quick match against the CPU on the first stage.
         protected void QuickMatch(int player1, int player2, string difficulty = "3") =>
-            Do("press Submit", "click Menu.MainMenuToOffline", "click Menu.OfflineToVSBattle", "click Menu.VSBattleToDifficult",
+            Do("press Submit", "wait 1", "click Menu.MainMenuToOffline", "click Menu.OfflineToVSBattle", "click Menu.VSBattleToDifficult",
                 "click Menu.SetDifficult " + difficulty, "click CharacterSelect.SelectCharacter " + player1,
                 "click CharacterSelect.SelectCharacter " + player2, "click StageSelect.LoadStage 0");
 
         // Player versus player with two pads; player 2 picks the character under its cursor (5).
         protected void PlayerVersusPlayer(int player1, string pads = "XBOX 360 For Windows;XBOX 360 For Windows") =>
-            Do("pads " + pads, "press Submit", "click Menu.MainMenuToOffline", "click Menu.OfflineToVSBattle",
+            Do("pads " + pads, "press Submit", "wait 1", "click Menu.MainMenuToOffline", "click Menu.OfflineToVSBattle",
                 "click Menu.VSBattleToPVPCharacterSelect", "press Joy2-button 0", "click CharacterSelect.SelectCharacter " + player1, "click StageSelect.LoadStage 0");
 
         protected void Training(int player1, bool tutorial = false) =>
-            Do("press Submit", "click Menu.MainMenuToTrainingModes",
+            Do("press Submit", "wait 1", "click Menu.MainMenuToTrainingModes",
                 tutorial ? "click Menu.TrainingModesToTuturialTraingCharacterSelect" : "click Menu.TrainingModesToFreeTraingCharacterSelect",
                 "click CharacterSelect.SelectCharacter " + player1);
 

@@ -21,7 +21,12 @@ namespace Tests
             Assert.InRange(scales.Min(), 1f, 1.05f);
             Assert.InRange(scales.Max(), 1.2f, 1.3f);
 
-            Do("press N");
+            // the confirm sound plays out while the loader spins a turn a second, then the menu loads
+            Do("press N", "wait 0.25");
+            Assert.Equal("Start Scene", Engine.SceneName);
+            Assert.True(Heard(Object("StartGame"), "confirm") && Active("radiusLoading"));
+            Assert.Equal(Quaternion.Euler(0, 0, -90).z, Object("radiusLoading").transform.rotation.z, 4);
+            Do("wait 0.3");
             Assert.Equal("Menu", Engine.SceneName);
             Assert.True(Active("mainMenuPanel"));
         }
@@ -29,7 +34,7 @@ namespace Tests
         [Fact]
         public void MainMenuPanelsMusicTitleAndQuit()
         {
-            Do("press Submit", "click Menu.MainMenuToOffline", "click Menu.OfflineToVSBattle", "click Menu.VSBattleToDifficult", "click Menu.SetDifficult 1");
+            Do("press Submit", "wait 1", "click Menu.MainMenuToOffline", "click Menu.OfflineToVSBattle", "click Menu.VSBattleToDifficult", "click Menu.SetDifficult 1");
             Assert.True(Active("characterSelectPanel"));
             Assert.True(Playing("characterSelectMusic") && !Playing("menuMusic"));
             Do("press Cancel2 MenuPause");
@@ -42,7 +47,7 @@ namespace Tests
             Do("click Menu.BackToMenuTittle", "wait 0.1");
             Assert.Equal("Start Scene", Engine.SceneName);
 
-            Do("press Submit", "click Menu.MainMenuToConfirmQuit");
+            Do("press Submit", "wait 1", "click Menu.MainMenuToConfirmQuit");
             Assert.True(Active("confirmQuitPanel"));
             Do("click Menu.QuitToDesktop");
             Assert.True(Engine.QuitRequested);
@@ -51,7 +56,7 @@ namespace Tests
         [Fact]
         public void CancelStepsBackThroughTheOptionsPanels()
         {
-            Do("press Submit", "click Menu.MainMenuToOptions", "click Menu.OptionsToInputs", "click Menu.InputsToController");
+            Do("press Submit", "wait 1", "click Menu.MainMenuToOptions", "click Menu.OptionsToInputs", "click Menu.InputsToController");
             foreach (var panel in new[] { "inputsPanel", "optionsPanel", "mainMenuPanel" })
             {
                 Do("press Cancel2 MenuPause");
@@ -66,7 +71,7 @@ namespace Tests
         [Fact]
         public void GameSettingsAreSavedAndRestoredAtTheNextStart()
         {
-            Do("press Submit", "click Menu.MainMenuToOptions", "click Menu.OptionsToGameSettings",
+            Do("press Submit", "wait 1", "click Menu.MainMenuToOptions", "click Menu.OptionsToGameSettings",
                 "type masterVolumeSlider 0.4",
                 "click Configurations.SetScreeanResolution 1280", "click Configurations.SetFullScreeAndWindowMode",
                 "type ddpQuality Medium", "click Configurations.SetRoundNumber 5",
@@ -79,7 +84,7 @@ namespace Tests
             Do("quit");
 
             Start();
-            Do("press Submit");
+            Do("press Submit", "wait 1");
             Assert.Equal(0.4f, AudioListener.volume);
             Assert.Equal("40%", Find<TMPro.TextMeshProUGUI>("volumePercentText").text);
             Assert.Equal(1280, Screen.currentResolution.width);
@@ -95,7 +100,7 @@ namespace Tests
         [Fact]
         public void VibrationRumblesThePadWhenTurnedOnAndLanguageReachesHiddenTexts()
         {
-            Do("pads XBOX 360 For Windows", "press Submit", "click Menu.MainMenuToOptions", "click Menu.OptionsToGameSettings", "click Configurations.Vibration");
+            Do("pads XBOX 360 For Windows", "press Submit", "wait 1", "click Menu.MainMenuToOptions", "click Menu.OptionsToGameSettings", "click Configurations.Vibration");
             Assert.False(Configurations.vibration);
             Do("click Configurations.Vibration");
             Assert.Equal((0.5f, 0.5f), XInputDotNetPure.GamePad.Motors(XInputDotNetPure.PlayerIndex.One));
@@ -109,7 +114,7 @@ namespace Tests
         [Fact]
         public void InputsPanelsAndLeftRightSwapTheControllerPictures()
         {
-            Do("press Submit", "click Menu.MainMenuToOptions", "click Menu.OptionsToMoveList");
+            Do("press Submit", "wait 1", "click Menu.MainMenuToOptions", "click Menu.OptionsToMoveList");
             Assert.True(Active("moveListPanel"));
             Do("press Cancel2 MenuPause", "click Menu.OptionsToInputs", "click Menu.InputsToKeyBoward");
             Assert.True(Active("keybowardPanel"));
@@ -124,7 +129,7 @@ namespace Tests
         [Fact]
         public void ArcadeSelectShowsTheHistoryPicksAnOpponentAndTellsTheStory()
         {
-            Do("press Submit", "click Menu.MainMenuToOffline", "click Menu.OfflineToArcadeDifficult", "click Menu.SetDifficult 1.5", "select Character 3");
+            Do("press Submit", "wait 1", "click Menu.MainMenuToOffline", "click Menu.OfflineToArcadeDifficult", "click Menu.SetDifficult 1.5", "select Character 3");
             Assert.Equal(1.5f, Menu.AILevel);
             Assert.StartsWith("Lin follows", Find<TMPro.TextMeshProUGUI>("PlayerHistoryText").text);
             Assert.Contains("Fight Style:\nKung Fu", Find<TMPro.TextMeshProUGUI>("PlayerInformationText").text);
@@ -142,7 +147,7 @@ namespace Tests
         [Fact]
         public void ArcadeWithX9DrawsAnotherOpponent()
         {
-            Do("press Submit", "click Menu.MainMenuToOffline", "click Menu.OfflineToArcadeDifficult", "click Menu.SetDifficult 1", "click CharacterSelect.SelectCharacter 13");
+            Do("press Submit", "wait 1", "click Menu.MainMenuToOffline", "click Menu.OfflineToArcadeDifficult", "click Menu.SetDifficult 1", "click CharacterSelect.SelectCharacter 13");
             Assert.Equal("History", Engine.SceneName);
             Assert.Equal(99, ArcadeModeManager.characterPositions[13]);
             Assert.NotEqual(13, Menu.player2Position);
@@ -153,7 +158,7 @@ namespace Tests
         [Fact]
         public void ArcadePicksNeverRepeatAMarkedStageOrCharacter()
         {
-            Do("press Submit");
+            Do("press Submit", "wait 1");
             for (int i = 0; i < 10; i++) if (i != 4) ArcadeModeManager.stagePosition[i] = 99;
             for (int i = 0; i < 13; i++) if (i != 7) ArcadeModeManager.characterPositions[i] = 99;
             Script<StageSelect>().ArcadeStageSelect();
@@ -169,7 +174,7 @@ namespace Tests
         [Fact]
         public void StoryScrollsFasterWithHorizontalThenLoadsTheFirstStage()
         {
-            Do("press Submit", "click Menu.MainMenuToOffline", "click Menu.OfflineToArcadeDifficult", "click Menu.SetDifficult 1",
+            Do("press Submit", "wait 1", "click Menu.MainMenuToOffline", "click Menu.OfflineToArcadeDifficult", "click Menu.SetDifficult 1",
                 "click CharacterSelect.SelectCharacter 0", "wait 1");
             var story = Object("storyElements").transform;
             float normal = story.localPosition.x;
@@ -188,7 +193,7 @@ namespace Tests
         [Fact]
         public void QuickMatchPicksBothFightersThenTheStageLoadsWithThem()
         {
-            Do("press Submit", "click Menu.MainMenuToOffline", "click Menu.OfflineToVSBattle", "click Menu.VSBattleToDifficult",
+            Do("press Submit", "wait 1", "click Menu.MainMenuToOffline", "click Menu.OfflineToVSBattle", "click Menu.VSBattleToDifficult",
                 "click Menu.SetDifficult 1", "click CharacterSelect.SelectCharacter 2");
             Assert.True(Active("player1ReadyText"));
             Do("click CharacterSelect.SelectCharacter 5");
@@ -218,7 +223,7 @@ namespace Tests
         [Fact]
         public void PlayerTwoMovesItsOwnCursorAndPicksWithItsPad()
         {
-            Do("press Submit", "click Menu.MainMenuToOffline", "click Menu.OfflineToVSBattle", "click Menu.VSBattleToPVPCharacterSelect", "wait 0.1");
+            Do("press Submit", "wait 1", "click Menu.MainMenuToOffline", "click Menu.OfflineToVSBattle", "click Menu.VSBattleToPVPCharacterSelect", "wait 0.1");
             Assert.Contains("player 2 cursor: Character 5", Show());
             Do("hold Horizontal2 1", "wait 0.1", "hold Horizontal2 0", "wait 0.1", "hold Horizontal2 1", "wait 0.1",
                 "hold Horizontal2 0", "wait 0.1", "hold Vertical2 -1", "wait 0.1", "hold Vertical2 0", "wait 0.1");
@@ -236,7 +241,7 @@ namespace Tests
         [Fact]
         public void TrainingModesLoadTheTrainingStageAndRandomPicksAnyCharacter()
         {
-            Do("press Submit", "click Menu.MainMenuToTrainingModes", "click Menu.TrainingModesToFreeTraingCharacterSelect", "click CharacterSelect.RandomCharacterSelect");
+            Do("press Submit", "wait 1", "click Menu.MainMenuToTrainingModes", "click Menu.TrainingModesToFreeTraingCharacterSelect", "click CharacterSelect.RandomCharacterSelect");
             Assert.Equal(Example.Stages.Training, Engine.SceneName);
             Assert.True(Menu.freeTraining && !Menu.tuturial);
             Assert.Equal("Maniquin", Find<TMPro.TextMeshProUGUI>("player2Name").text);
@@ -246,7 +251,7 @@ namespace Tests
         [Fact]
         public void OnlineStageIsTheStageAtItsRecordedNumber()
         {
-            Do("press Submit");
+            Do("press Submit", "wait 1");
             var stageSelect = Script<StageSelect>();
             for (int i = 0; i < 20; i++)
             {

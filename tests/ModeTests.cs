@@ -12,7 +12,7 @@ namespace Tests
     {
         static TextMeshProUGUI Text(string name) => Find<TextMeshProUGUI>(name);
 
-        void Arcade() => Do("press Submit", "click Menu.MainMenuToOptions", "click Menu.OptionsToGameSettings", "click Configurations.SetRoundNumber 1",
+        void Arcade() => Do("press Submit", "wait 1", "click Menu.MainMenuToOptions", "click Menu.OptionsToGameSettings", "click Configurations.SetRoundNumber 1",
             "press Cancel2 MenuPause", "press Cancel2 MenuPause", "click Menu.MainMenuToOffline",
             "click Menu.OfflineToArcadeDifficult", "click Menu.SetDifficult 2", "click CharacterSelect.SelectCharacter 0", "wait 11");
 

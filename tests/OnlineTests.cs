@@ -12,7 +12,7 @@ namespace Tests
     {
         static TextMeshProUGUI Text(string name) => Find<TextMeshProUGUI>(name);
 
-        void Search(string name = "Bob") => Do("press Submit", "click Menu.MainMenuToOnlineCharacterSelect", "click CharacterSelect.SelectCharacter 3",
+        void Search(string name = "Bob") => Do("press Submit", "wait 1", "click Menu.MainMenuToOnlineCharacterSelect", "click CharacterSelect.SelectCharacter 3",
             "type nameInputField " + name, "click PlayerNameInput.SavePlayerName", "click PhotonLobby.FindOpponent", "wait 0.1");
 
         // We make the room, Alice joins it with character 5 and the stage loads.
@@ -25,7 +25,7 @@ namespace Tests
         [Fact]
         public void NameIsNeededSavedRestoredAndUsedAsNickname()
         {
-            Do("press Submit", "click Menu.MainMenuToOnlineCharacterSelect", "click CharacterSelect.SelectCharacter 3", "wait 0.1");
+            Do("press Submit", "wait 1", "click Menu.MainMenuToOnlineCharacterSelect", "click CharacterSelect.SelectCharacter 3", "wait 0.1");
             Assert.True(Active("nameInputPanel"));
             Assert.False(Find<UnityEngine.UI.Button>("continueButton").interactable);
             Do("type nameInputField Bob", "wait 0.05");
@@ -35,7 +35,7 @@ namespace Tests
             Assert.Equal("Bob", PhotonNetwork.NickName);
 
             Start();
-            Do("press Submit", "click Menu.MainMenuToOnlineCharacterSelect", "click CharacterSelect.SelectCharacter 3", "wait 0.1");
+            Do("press Submit", "wait 1", "click Menu.MainMenuToOnlineCharacterSelect", "click CharacterSelect.SelectCharacter 3", "wait 0.1");
             Assert.Equal("Bob", Find<TMP_InputField>("nameInputField").text);
             Assert.True(Find<UnityEngine.UI.Button>("continueButton").interactable);
         }
@@ -43,7 +43,7 @@ namespace Tests
         [Fact]
         public void SearchMakesARoomWhenNoneIsOpenAndLoadsTheOnlineStageWhenTheOpponentJoins()
         {
-            Do("press Submit", "click Menu.MainMenuToOnlineCharacterSelect", "click CharacterSelect.SelectCharacter 3",
+            Do("press Submit", "wait 1", "click Menu.MainMenuToOnlineCharacterSelect", "click CharacterSelect.SelectCharacter 3",
                 "type nameInputField Bob", "click PlayerNameInput.SavePlayerName", "click PhotonLobby.FindOpponent");
             Assert.Equal("Searching Opponent...", Text("waitingStatusText").text);
             Do("wait 0.1");

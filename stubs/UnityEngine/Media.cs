@@ -8,7 +8,10 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        public AudioClip(string name) { this.name = name; }
+        public AudioClip(string name, float length = 0) { this.name = name; this.length = length; }
+
+        // Seconds (a blank placeholder's silence lasts as long as the host says).
+        public float length { get; }
     }
 
     public class AudioSource : Behaviour

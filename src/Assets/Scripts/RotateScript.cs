@@ -6,6 +6,6 @@ public class RotateScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transform.Rotate(0,0, -7);
+        transform.Rotate(0,0, -rotateSpeed * Time.deltaTime);
     }
 }

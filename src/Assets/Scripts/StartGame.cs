@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -41,16 +42,18 @@ public class StartGame : MonoBehaviour
 
 
         if (!startGame && Input.anyKeyDown) {
-            Begin();
+            StartCoroutine(Begin());
         }
     }
 
-    void Begin() {
+    IEnumerator Begin() {
         startGame = true;
-        SceneManager.LoadScene("Menu");
         audioSource.PlayOneShot(confirmSound);
         pressAnyKeyText.SetActive(false);
         radiusLoading.SetActive(true);
+        // the scene swap would cut the confirm sound off: the loader spins while it plays
+        yield return new WaitForSeconds(confirmSound.length);
+        SceneManager.LoadScene("Menu");
     }
    
 }

@@ -16,6 +16,7 @@ public class ShowGameHistory : MonoBehaviour
     private AudioSource audioSource;
 
     private bool firstStageCalled;
+    private bool callGotoFirstStageStarted;
 
     public GameObject fightText;
 
@@ -60,8 +61,9 @@ public class ShowGameHistory : MonoBehaviour
             }
         }
 
-        if (storyElements.transform.localPosition.x <= finishPosition && !firstStageCalled)
+        if (storyElements.transform.localPosition.x <= finishPosition && !callGotoFirstStageStarted)
         {
+            callGotoFirstStageStarted = true;
             StartCoroutine("CallGotoFirstStage");
         }
 
