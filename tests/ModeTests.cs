@@ -159,6 +159,20 @@ namespace Tests
             Assert.Equal(0.25f, Bar("P1Health"));
             Assert.Equal(1f, Bar("P1SuperBar"));
             Assert.True(TuturialMode.practiceSuper);
+
+            // back a lesson, or out of the tutorial, the practice is over: a full bar's super empties it
+            Do("press Cancel2", "click TuturialMode.PrevTuturial");
+            UntilFight();
+            Do("press O");
+            Assert.Equal(0f, Bar("P1SuperBar"));
+            Do("wait 1", "press Cancel2", "click TuturialMode.CallNextTuturial");
+            UntilFight();
+            Do("press Cancel2", "click MenuPause.BackToMainMenu", "click MenuPause.ConfirmBackToMainMenu", "wait 0.1");
+            QuickMatch(0, 1);
+            UntilFight();
+            SetBar("P1SuperBar", 1);
+            Do("press O");
+            Assert.Equal(0f, Bar("P1SuperBar"));
         }
 
         [Fact]

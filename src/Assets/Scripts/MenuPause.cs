@@ -183,7 +183,7 @@ public class MenuPause : MonoBehaviour
 
     public void BackToMainMenu()
     {
-        if (menuPausePanel.activeInHierarchy == true || tuturialModeMenuPausePanel != false)
+        if (menuPausePanel.activeInHierarchy == true || tuturialModeMenuPausePanel.activeInHierarchy == true)
         {
             menuPauseWasActivated = true;
             offlinePlayAgainWasActivated = false;
@@ -290,9 +290,12 @@ public class MenuPause : MonoBehaviour
             inGamePhotonLobby.LeaveRoom();
         }
 
-        catch (System.Exception)
+        catch (System.Exception e)
         {
-
+            // not left through the lobby: back to the menu's search all the same
+            Debug.LogError(e);
+            loadingPanel.SetActive(true);
+            SceneManager.LoadScene("Menu");
         }
     }
 

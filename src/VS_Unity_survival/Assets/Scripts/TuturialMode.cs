@@ -41,6 +41,7 @@ public class TuturialMode : MonoBehaviour
     private void Awake()
     {
         currentAttackID = 1;
+        practiceSuper = false;
         audioSource = GetComponent<AudioSource>();
         roundManager = FindObjectOfType<RoundManager>();
         menuPause = FindObjectOfType<MenuPause>();
@@ -130,6 +131,8 @@ public class TuturialMode : MonoBehaviour
         roundManager.fightBanner.gameObject.SetActive(false);
         maniquinBlock = false;
         maniquinCrouchBlock = false;
+        StopCoroutine("SetManiquinBlockTrue");
+        StopCoroutine("SetManiquinCrouchBlockTrue");
 
         if (currentAttackID <= maxInstructions + 1)
         {
@@ -161,6 +164,8 @@ public class TuturialMode : MonoBehaviour
         roundManager.fightBanner.gameObject.SetActive(false);
         maniquinBlock = false;
         maniquinCrouchBlock = false;
+        StopCoroutine("SetManiquinBlockTrue");
+        StopCoroutine("SetManiquinCrouchBlockTrue");
 
         if (currentAttackID <= maxInstructions)
         {
@@ -197,6 +202,9 @@ public class TuturialMode : MonoBehaviour
         roundManager.fightBanner.gameObject.SetActive(false);
         maniquinBlock = false;
         maniquinCrouchBlock = false;
+        practiceSuper = false;
+        StopCoroutine("SetManiquinBlockTrue");
+        StopCoroutine("SetManiquinCrouchBlockTrue");
 
         if (currentAttackID > 0)
         {
